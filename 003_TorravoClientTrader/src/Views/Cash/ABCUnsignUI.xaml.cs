@@ -1,0 +1,37 @@
+using Torravo.Client.Common.Util;
+using Torravo.Client.Trader.Util;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Torravo.Client.Trader.Views.Cash
+{
+    /// <summary>
+    /// ABCUnsignUI.xaml 的交互逻辑
+    /// </summary>
+    public partial class ABCUnsignUI : Window
+    {
+        public ABCUnsignUI()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // The user name is appended raw to the configured URI, which must already end with
+                // the query parameter awaiting it; it is not URL-encoded.
+                this.webBrowser.Navigate(AppUris.Instance().AbcUnsignUris + AppInfo.Instance().Login.Username + "&IsMember=false");
+            }catch
+            {
+                MessageBox.Show(CashConfig.Instance().AbcUnsignFail, CashConfig.Instance().AbcTitle);
+            }
+        }
+
+        private void CloseButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}
