@@ -1,4 +1,3 @@
-using Torravo.Common.FIX;
 using Newtonsoft.Json;
 
 namespace Torravo.Client.Common.Model

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torravo.Common.FIX;
 using Newtonsoft.Json;
 
 namespace Torravo.Client.Common.Model

@@ -1,6 +1,5 @@
 using Torravo.Client.Common.Model;
 using log4net;
-using Torravo.Common.FIX;
 using System;
 using System.Collections.Generic;
 using System.Text;

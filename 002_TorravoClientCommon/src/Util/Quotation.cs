@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torravo.Client.Common.Http;
 
 namespace Torravo.Client.Common.Util
 {
