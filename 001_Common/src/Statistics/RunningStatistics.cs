@@ -219,5 +219,31 @@ namespace Statistics
         {
             return count <= 1 ? 0 : Math.Sqrt(((sumSq/count) - Math.Pow(GetMean(), 2))*count/(count - 1));
         }
+
+        /// <summary>
+        /// Registers the aggregates these getters stand for: COUNT, SUM, AVERAGE, MIN, MAX, RANGE,
+        /// VAR and STDEV (sample) over their arguments, skipping values that are not numbers.
+        /// </summary>
+        public static void RegisterStatisticalFunctions(Common.Util.CalcEngine.CalcEngine c)
+        {
+            c.RegisterFunction("COUNT", 1, int.MaxValue, p => Aggregate(p).GetCount());
+            c.RegisterFunction("SUM", 1, int.MaxValue, p => Aggregate(p).GetSum());
+            c.RegisterFunction("AVERAGE", 1, int.MaxValue, p => Aggregate(p).GetMean());
+            c.RegisterFunction("MIN", 1, int.MaxValue, p => Aggregate(p).GetMin());
+            c.RegisterFunction("MAX", 1, int.MaxValue, p => Aggregate(p).GetMax());
+            c.RegisterFunction("RANGE", 1, int.MaxValue, p => Aggregate(p).GetRange());
+            c.RegisterFunction("VAR", 1, int.MaxValue, p => Aggregate(p).GetSampleVariance());
+            c.RegisterFunction("STDEV", 1, int.MaxValue, p => Aggregate(p).GetSampleStandardDeviation());
+        }
+
+        private static RunningStatistics Aggregate(System.Collections.Generic.List<Common.Util.CalcEngine.Expression> parms)
+        {
+            var stats = new RunningStatistics(true);
+            foreach (var e in parms)
+            {
+                stats.AddExpression(e);
+            }
+            return stats;
+        }
     }
 }
