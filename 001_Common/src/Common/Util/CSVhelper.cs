@@ -35,8 +35,8 @@ namespace Common.Util
             DataTable tableresult = new DataTable(tableName);
             DataColumn datacolumn;
             DataRow datarow;
-            // Encoding.Default is the system ANSI code page, not UTF-8.
-            using (StreamReader objReader = new StreamReader(strpath, Encoding.Default))
+            // Read in GB2312, the encoding WriteCSV writes.
+            using (StreamReader objReader = new StreamReader(strpath, Encoding.GetEncoding("gb2312")))
             {
                 while ((strline = objReader.ReadLine()) != null)
                 {

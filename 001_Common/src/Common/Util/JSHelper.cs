@@ -69,7 +69,7 @@ namespace Common.Util
                 message = HttpUtility.JavaScriptStringEncode(message);
             }
 
-            if (!page.ClientScript.IsStartupScriptRegistered(page.GetType(), "AlertAndRedirect"))
+            if (!page.ClientScript.IsStartupScriptRegistered(page.GetType(), "AlertThenRedirect"))
             {
                 // string.Format renders a null message as an empty string. The URL is encoded so
                 // it fits inside the single-quoted literal.
@@ -88,7 +88,7 @@ namespace Common.Util
         {
             string script = "<script language=javascript>window.location.href='{0}';</script>";
 
-            if (!page.ClientScript.IsStartupScriptRegistered(page.GetType(), "AlertAndRedirect"))
+            if (!page.ClientScript.IsStartupScriptRegistered(page.GetType(), "AlertThenRedirect"))
             {
                 page.ClientScript.RegisterStartupScript(page.GetType(),
                     "AlertThenRedirect", string.Format(script, HttpUtility.JavaScriptStringEncode(url)));

@@ -57,15 +57,25 @@ namespace Common.Util
             return source;
         }
 
+        /// <summary>
+        /// Searches source and its whole subtree, depth first, for the exact type T. Returns null
+        /// when nothing matches.
+        /// </summary>
         public static DependencyObject VisualDownwardSearch<T>(DependencyObject source)
         {
-            while (source != null && source.GetType() != typeof(T))
+            if (source == null || source.GetType() == typeof(T))
             {
-                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(source); source = VisualTreeHelper.GetChild(source, i), i++)
-                ;
+                return source;
             }
-
-            return source;
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(source); i++)
+            {
+                DependencyObject found = VisualDownwardSearch<T>(VisualTreeHelper.GetChild(source, i));
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace Common.Util.Chart
         private float _colWidth = 0;
         private float _barWidthPerVal = 0;
         private int _stepValue = 10;//X轴，每跨一次所包含的值
+        private int _setStepValue = 10;//SetStepValue 设定的步长
         private List<RectangleF> _xAxisRects = new List<RectangleF>();//X轴坐标系（显示值）
         private List<RectangleF> _yAxisRects = new List<RectangleF>();//Y轴坐标系（显示名称）
         private List<RectangleF> _barRects = new List<RectangleF>();//柱状图坐标系
@@ -63,7 +64,7 @@ namespace Common.Util.Chart
         /// <param name="value">步长</param>
         public void SetStepValue(int value)
         {
-            _stepValue = value;
+            _setStepValue = value;
         }
 
         /// <summary>
@@ -107,6 +108,7 @@ namespace Common.Util.Chart
                 }
             }
             //计算竖轴数量和步长Step
+            _stepValue = _setStepValue;
             if (maxValue < _stepValue)
             {
                 _stepValue = 1;

@@ -170,9 +170,7 @@ namespace Common.Util.Chart
             float refY;
             if (_refData > 0)
             {
-                // Adding half the padding moves the line down from its true scale position; the
-                // points in DrawLines use the same offset, so the two stay aligned.
-                refY = _startPoint.Y - _radio * _refData + ((int)Padding / 2);
+                refY = _startPoint.Y - _radio * _refData;
                 g.DrawLine(refLinePen, new PointF(_startPoint.X, refY), new PointF(Width, refY));
             }
             #endregion
@@ -201,7 +199,7 @@ namespace Common.Util.Chart
                         PointF p = new PointF();
                         //计算点的位置
                         p.X = _startPoint.X + (lineKey * _scaleXradio) + _scaleXradio / 2;
-                        p.Y = _startPoint.Y - _radio * data.Value + ((int)Padding / 2);
+                        p.Y = _startPoint.Y - _radio * data.Value;
 
                         g.FillEllipse(brush, (int)p.X - 5, (int)p.Y - 5, 10, 10);
                         sizeArr.Add(p);

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Linq;
-using ControlLayout;
+using WindowLayout;
 
 namespace Common.Util.Chart
 {
@@ -22,7 +22,7 @@ namespace Common.Util.Chart
         private float _rowHeight = 0;
         private float _colWidth = 0;
         private List<RectangleF> _yAxisRects = new List<RectangleF>();
-        private List<List<ControlBounds>> _chartRects = new List<List<ControlBounds>>();
+        private List<List<LayoutBounds>> _chartRects = new List<List<LayoutBounds>>();
         private List<RectangleF> _xAxisRects = new List<RectangleF>();
         private List<RectangleF> _xIndicatorRects = new List<RectangleF>();
         private List<ChartData> _chartDatas;
@@ -112,7 +112,7 @@ namespace Common.Util.Chart
             // the same rows as the Y axis.
             for (int i = 0; i < _chartDatas.Count; i++)
             {
-                List<ControlBounds> arr = new List<ControlBounds>();
+                List<LayoutBounds> arr = new List<LayoutBounds>();
                 for (int j = 0; j <= _yAxisCount; j++)
                 {
                     RectangleF objRect = _yAxisRects[j];
@@ -121,12 +121,12 @@ namespace Common.Util.Chart
                     float width = _colWidth;
                     float height = _rowHeight;
                     RectangleF r = new RectangleF(x, y, width, height);
-                    ControlBounds rect = new ControlBounds();
-                    rect.Rect = r;
-                    // Cell j covers values above Depth and up to Level; with 4 rows the top cell
+                    LayoutBounds rect = new LayoutBounds();
+                    rect.Bounds = r;
+                    // Cell j covers values above Column and up to ColumnEnd; with 4 rows the top cell
                     // covers 30 to 40 and the last cell covers -10 to 0.
-                    rect.Depth = (_yAxisCount - j - 1) * 10;
-                    rect.Level = (_yAxisCount - j) * 10;
+                    rect.Column = (_yAxisCount - j - 1) * 10;
+                    rect.ColumnEnd = (_yAxisCount - j) * 10;
                     arr.Add(rect);
                     if (j == _yAxisCount)
                     {
@@ -158,9 +158,9 @@ namespace Common.Util.Chart
                 {
                     // Values of -10 or less match no cell, so nothing is added for that item and
                     // DrawBitmap's index into _xAxisRects no longer lines up with _chartDatas.
-                    if (objData.Value > rect.Depth && objData.Value <= rect.Level)
+                    if (objData.Value > rect.Column && objData.Value <= rect.ColumnEnd)
                     {
-                        _xAxisRects.Add(rect.Rect);
+                        _xAxisRects.Add(rect.Bounds);
                         break;
                     }
                     j++;
@@ -193,7 +193,7 @@ namespace Common.Util.Chart
             {
                 foreach (var chartRect in arr)
                 {
-                    chartRects.Add(chartRect.Rect);
+                    chartRects.Add(chartRect.Bounds);
                 }
             }
             g.FillRectangles(SolidBrush_AllChart, chartRects.ToArray());//绘制单元格背景
@@ -266,8 +266,7 @@ namespace Common.Util.Chart
             this.ComputeRects();
             this.ComputeChartPoints();
             this.DrawBitmap(g);
-            // _xAxisRects is not cleared here, so a second CreateBitmap appends to the points from
-            // the first call while drawing still indexes from 0.
+            _xAxisRects.Clear();
             _yAxisRects.Clear();
             _chartRects.Clear();
             _xIndicatorRects.Clear();
@@ -291,7 +290,7 @@ namespace Common.Util.Chart
             : base(420, 360)
         {
             _yAxisRects = new List<RectangleF>();
-            _chartRects = new List<List<ControlBounds>>();
+            _chartRects = new List<List<LayoutBounds>>();
             _xAxisRects = new List<RectangleF>();
             _xIndicatorRects = new List<RectangleF>();
             _chartDatas = new List<ChartData>();

@@ -322,9 +322,8 @@ namespace Common.Util.Chart
                 foreach (float value in data.GetValueList())
                 {
                     float actualValue = (float)value;
-                    // The bar is offset by a quarter of a bar width inside the slot, then moved
-                    // along by k bars.
-                    float startX = _pointZero.X + i * _averageUnitXvalue + leftPart / 2 + k * x;
+                    // The bars are centred in the slot, then moved along by k bars.
+                    float startX = _pointZero.X + i * _averageUnitXvalue + leftPart + k * x;
                     float startY = _pointZero.Y - (float)actualValue * _axisRadio;
                     float width = x;
                     float height = (float)actualValue * _axisRadio;

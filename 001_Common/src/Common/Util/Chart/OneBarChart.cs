@@ -181,7 +181,7 @@ namespace Common.Util.Chart
             // Y la vi tri se ve cai cot
             var testTop = Padding / 2 + TOP_TOP + TOP_SMALL;
 
-            g.FillRectangle(GetBarBrush(), Padding / 2, testTop, xBarBottom, BAR_HEIGHT);
+            g.FillRectangle(GetBarBrush(), Padding / 2, testTop, xBarBottom - Padding / 2, BAR_HEIGHT);
             g.DrawString(length.ToString(), _fontArial10, _whiteBrush, Padding, Padding + TOP_TOP + TOP_SMALL);
 
             // These two lines draw a white chevron. Its tip is at the left edge of the scale,
@@ -218,6 +218,7 @@ namespace Common.Util.Chart
 
             if (_barBrush != null) _barBrush.Dispose();
             if (_backgroundBarBrush != null) _backgroundBarBrush.Dispose();
+            _barBrush = _backgroundBarBrush = null;
             g.Dispose();
         }
     }

@@ -197,10 +197,8 @@ namespace Common.Util.Chart
                 // Points go round evenly from startAngle, in degrees converted to radians.
                 double angle = i * 2 * Math.PI / lstData.Count + startAngle * Math.PI / 180;
                 float fFactor = lstData[i].Value / this._max;
-                // X is mirrored and Y uses a double negation, so this placement is the reference
-                // for both the axis lines and the sector angles; changing it moves the polygon off
-                // the sectors.
-                PointF pt = new PointF((float)(ptCenter.X - fFactor * Math.Cos(angle) * radius),
+                // Points run clockwise from startAngle, the way FillPie sweeps the sectors.
+                PointF pt = new PointF((float)(ptCenter.X + fFactor * Math.Cos(angle) * radius),
                         (float)(ptCenter.Y - -fFactor * Math.Sin(angle) * radius));
                 lstPoint.Add(pt);
             }
@@ -226,9 +224,8 @@ namespace Common.Util.Chart
             for (int i = 0; i < _data.Count; i++)
             {
 
-                // This is always the full data radius, so each sector is filled with all five
-                // rings regardless of the item value.
-                float radius = _scale * _max;
+                // The sector reaches the item's value.
+                float radius = _scale * _data[i].Value;
                 if (radius < 0)
                 {
                     radius = 0;

@@ -80,11 +80,8 @@ namespace Common.Util.Chart {
             // Max throws on an empty data list, so at least one item must be added before drawing.
             float max = allDatas.Select(x => x.Value).Max();
             string left = "";
-            // Below 10 the column unit drops to 1 so the grid still has several columns; groupUnit
-            // stays 1 for later draws on this instance.
-            if (max < 10) {
-                this.groupUnit = 1;
-            }
+            // Below 10 the column unit drops to 1 so the grid still has several columns.
+            this.groupUnit = max < 10 ? 1 : 10;
             // Columns are rounded up so the maximum falls inside the last one: max 45 with unit 10
             // gives 4 plus 1 for the remainder, 5 columns.
             pointCount = (int)max / groupUnit;
@@ -277,8 +274,8 @@ namespace Common.Util.Chart {
             this.DrawBackground(g);
             this.DrawCurveSingle(g);
 
-            // These lists are cleared so a later draw rebuilds them; valueRect is not cleared, so
-            // it keeps growing across calls.
+            // These lists are cleared so a later draw rebuilds them.
+            valueRect.Clear();
             topTitle.Clear();
             rects.Clear();
             leftTitle.Clear();
