@@ -7,6 +7,18 @@ namespace Torravo.Client.Common.Model
     /// </summary>
     public class AlertAccountConfigObject
     {
+        public enum eType
+        {
+            RiskRatio = 1,
+            NetEquity = 2,
+            TotalPL = 3
+        }
+
+        public enum eCondition
+        {
+            On = 1
+        }
+
         public int SeqId { get; set; }
         public DateTime StartTime { get; set; }
         public DateTime EndTime { get; set; }

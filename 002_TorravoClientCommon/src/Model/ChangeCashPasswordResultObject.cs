@@ -8,17 +8,16 @@ namespace Torravo.Client.Common.Model
 
 		/// <summary>
 		/// Returns null for a null or empty message. Each field stays null when its tag (13, 21,
-		/// 25) is absent from the parsed message. The result type is ChangePasswordResultObject,
-		/// not this class.
+		/// 25) is absent from the parsed message.
 		/// </summary>
-		public static ChangePasswordResultObject Parse(string message)
+		public static ChangeCashPasswordResultObject Parse(string message)
 		{
 			if (string.IsNullOrEmpty(message))
 			{
 				return null;
 			}
 
-			ChangePasswordResultObject n = new ChangePasswordResultObject();
+			ChangeCashPasswordResultObject n = new ChangeCashPasswordResultObject();
 			MessageTO messager = MessageParser.Parse(message, 0);
 			if (messager.Attributes.ContainsKey(13))
 			{

@@ -19,7 +19,12 @@ namespace Torravo.Client.Common.Model
             /// Used when reconnect attempts have run out, as distinct from the single-failure
             /// reasons above.
             /// </summary>
-            RetryOver
+            RetryOver,
+
+            /// <summary>
+            /// Raised by the client itself to start a reconnect; no service raises it.
+            /// </summary>
+            NotCalled
         }
 
         private string _server;

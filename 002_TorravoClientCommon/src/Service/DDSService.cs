@@ -636,9 +636,8 @@ namespace Torravo.Client.Common.Service
                 case ConnectorEvent.Error:
                     {
                         oLostConnectionObject = new LostConnectionObject();
-                        // Reported as "ITS" with reason RetryOver, unlike the "DDS" reports
-                        // elsewhere. It is created even when no handler is attached.
-                        oLostConnectionObject.Server = "ITS";
+                        // It is created even when no handler is attached.
+                        oLostConnectionObject.Server = "DDS";
                         oLostConnectionObject.LostReason = LostConnectionObject.Reason.RetryOver;
 
                         if (this.OnLostConnection != null)
@@ -668,10 +667,8 @@ namespace Torravo.Client.Common.Service
             {
                
                 Thread.Sleep(1000);
-                // Uses TimeSpan.Seconds, the seconds component (0-59), not TotalSeconds. An idle
-                // gap of 1 minute 5 seconds reads as 5, so the check only fires while the gap's
-                // seconds part exceeds the interval, e.g. 20 < 25 with an interval of 19.
-                if ((DateTime.Now - this.m_LastActiveTime).Seconds > this.m_HeartbeatInterval)
+                // The whole silence counts, however long it is.
+                if ((DateTime.Now - this.m_LastActiveTime).TotalSeconds > this.m_HeartbeatInterval)
                 {
                     // A ping was already sent and no message has arrived since, because
                     // HandleMessage clears m_PingSent on every message. So one full interval has

@@ -47,11 +47,6 @@ namespace Torravo.Client.Common.Service
 		/// <param name="retryInterval"></param>
 		public void Login(string ip, int port, LoginResultObject oUser, int retryTimes = 0, int retryInterval = 60)
 		{
-			// A new connector is built and subscribed before the connected check, so even a call
-			// that returns early replaces the connector that Disconnect and every Send will use.
-			_connector = new Connector(true);
-            _connector.OnMessage += new Connector.MessageEvent(ProcConnectorMessage);
-
 			// _isConnected is set only when the connector reports Connected, so a second Login
 			// made before that event does not return here and starts another connect.
 			if (_isConnected)
@@ -59,6 +54,8 @@ namespace Torravo.Client.Common.Service
 				_log.DebugFormat("Already connected to {0}:{1}", ip, port);
 				return;
 			}
+			_connector = new Connector(true);
+            _connector.OnMessage += new Connector.MessageEvent(ProcConnectorMessage);
 			// These values are kept because Verify reads the session and user number from them
 			// once the connector reports Connected.
 			_loginInfo.IPAddress = ip;

@@ -18,6 +18,8 @@ namespace Torravo.Client.Common.Service
 
         public delegate void ChangePasswordResult(ChangePasswordResultObject oChangePasswordResult);
 
+        public delegate void ChangeCashPasswordResult(ChangeCashPasswordResultObject oChangeCashPasswordResult);
+
         public delegate void LostConnection(LostConnectionObject oLostConnection);
 
         public delegate void ConnectionStatus(ConnectionStatusObject oConnectionStatus);
@@ -25,6 +27,7 @@ namespace Torravo.Client.Common.Service
         public LoginResult OnLoginResult;
         public ErrorResult OnErrorResult;
         public ChangePasswordResult OnChangePasswordResult;
+        public ChangeCashPasswordResult OnChangeCashPasswordResult;
         public LostConnection OnLostConnection;
         public ConnectionStatus OnConnectionStatus;
 
@@ -245,7 +248,8 @@ namespace Torravo.Client.Common.Service
         }
 
         /// <summary>
-        /// Messages whose command is not session, error or password are dropped without logging.
+        /// Messages whose command is not session, error, password or cashpassword are dropped without
+        /// logging.
         /// </summary>
         private void ProccessMessage(string sMessage)
         {
@@ -294,6 +298,12 @@ namespace Torravo.Client.Common.Service
                     _log.Info("password|******|******|");
                     if (OnChangePasswordResult != null)
                         OnChangePasswordResult(ChangePasswordResultObject.Parse(sMessage));
+                    break;
+
+                case "cashpassword":
+                    _log.Info("cashpassword|******|******|");
+                    if (OnChangeCashPasswordResult != null)
+                        OnChangeCashPasswordResult(ChangeCashPasswordResultObject.Parse(sMessage));
                     break;
             }
         }

@@ -28,7 +28,7 @@ namespace Torravo.Client.Common.Util
 
 		private Dictionary<string, OrderBookObject> m_dicOrders;
 
-		private OrderReqController m_reqController;
+		private IQ.OrderProcess m_reqController;
 
 		private object mLock;
 		public CancelOrderByMarket OnCancelOrder;
@@ -36,7 +36,7 @@ namespace Torravo.Client.Common.Util
 		private OrderBooks()
 		{
 			m_dicOrders = new Dictionary<string, OrderBookObject>();
-			m_reqController = new OrderReqController();
+			m_reqController = new IQ.OrderProcess();
 			mLock = new Object();
 		}
 
@@ -705,7 +705,7 @@ namespace Torravo.Client.Common.Util
 			}
 
 
-			OrderObject o = m_reqController.CreateMarketOrder(accoundId, accountPassword, sessionKey, 
+			OrderObject o = m_reqController.makeOrder(accoundId, accountPassword, sessionKey, 
 				counterParty, symbol, marketPrice, qty, 
 				buySell,
 				openClose, closeTradeNo, maxDeltaPrice);
@@ -716,7 +716,7 @@ namespace Torravo.Client.Common.Util
 			string counterParty, string symbol, int qty, float price, EBuySell buySell,
 			float stopGainPrice = (float)0, float stopLossPrice = (float)0)
 		{
-			List<OrderObject> l = m_reqController.CreateLimitOpenOrder(accoundId, accountPassword, sessionKey,
+			List<OrderObject> l = m_reqController.MakeDependedOrders(accoundId, accountPassword, sessionKey,
 				counterParty, symbol, qty, price, buySell, stopGainPrice, stopLossPrice);
 			ITSService.Instance().PlaceOrder(l);
 		}
@@ -725,7 +725,7 @@ namespace Torravo.Client.Common.Util
 			string counterParty, string symbol, int qty, float stopGainPrice, float stopLossPrice,
 			EBuySell buySell, string closeTradeId)
 		{
-			List<OrderObject> l = m_reqController.CreateStopGainLossCloseOrder(accoundId, accountPassword, sessionKey,
+			List<OrderObject> l = m_reqController.JoinedOrder(accoundId, accountPassword, sessionKey,
 				counterParty, symbol, qty, stopGainPrice, stopLossPrice, buySell, closeTradeId);
 			ITSService.Instance().PlaceOrder(l);
 		}
@@ -734,7 +734,7 @@ namespace Torravo.Client.Common.Util
 			string counterParty, string symbol, int qty, EBuySell buySell,
 			string closeTradeId, float marketPrice = (float)0, float maxDeltaPrice = (float)0)
 		{
-			List<OrderObject> l = m_reqController.CreateCloseReverseOrder(accoundId, accountPassword, sessionKey,
+			List<OrderObject> l = m_reqController.OAOOrder(accoundId, accountPassword, sessionKey,
 				counterParty, symbol, qty, buySell, closeTradeId, marketPrice, maxDeltaPrice);
 			ITSService.Instance().PlaceOrder(l);
 		}
@@ -743,7 +743,7 @@ namespace Torravo.Client.Common.Util
 			string counterParty, string symbol, EUpDown upDown, int qty, float price, float maxDeltaPrice = (float)0)
 		{
 
-			OrderObject o = m_reqController.CreateTraceOrder(accoundId, accountPassword, sessionKey,
+			OrderObject o = m_reqController.MakeTraceOrder(accoundId, accountPassword, sessionKey,
 				counterParty, symbol, upDown, qty, price, maxDeltaPrice);
 			ITSService.Instance().PlaceOrder(o);
 		}

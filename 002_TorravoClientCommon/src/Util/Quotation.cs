@@ -540,7 +540,7 @@ namespace Torravo.Client.Common.Util
             else
             {
                 //2.有标记的平仓单
-                if (!string.IsNullOrEmpty(order.Memo) && order.Memo.IndexOf("Close:") >= 1)
+                if (!string.IsNullOrEmpty(order.Memo) && order.Memo.IndexOf("Close:") >= 0)
                 {
                     // A tagged close may arrive before its opening fill. It stays cached and every
                     // cached close is retried on each new tagged close.
