@@ -1,5 +1,6 @@
 // The stand-in for the servers the client talks to, which can't be had here. It plays the login
-// server (CSSM, through the TOMSEncryption replacement), the address lookup (CDDS) and the SSM.
+// server (CSSM, through the TOMSEncryption replacement), the address lookup (CDDS) and the SSM
+// here, the DDS, ITS and report and update HTTP servers in the other parts of the class.
 // Every reply is computed from the request and the stand-in's own state; it is no copy of the
 // real servers.
 using System;
@@ -47,12 +48,17 @@ namespace TraderServer
             });
             Settings.CddsPort = Listen(Settings.CddsPort, tcp => ServeLines(new Link(tcp, null), HandleCdds));
             Settings.SsmPort = Listen(Settings.SsmPort, tcp => ServeLines(new Link(tcp, null), HandleSsm));
+            StartDds();
+            StartIts();
+            StartHttp();
         }
 
         public void Stop()
         {
             foreach (TcpListener listener in _listeners)
                 listener.Stop();
+            if (_http != null)
+                _http.Close();
         }
 
         private int Listen(int port, Action<TcpClient> serve)

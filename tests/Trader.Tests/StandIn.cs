@@ -21,9 +21,22 @@ namespace Trader.Tests
             return server;
         });
 
+        public static Server Server
+        {
+            get { return _server.Value; }
+        }
+
         public static ServerSettings Settings
         {
             get { return _server.Value.Settings; }
+        }
+
+        /// <summary>Waits up to 10 s for a condition.</summary>
+        public static void Eventually(Func<bool> condition, string what)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(condition(), what);
         }
 
         /// <summary>Waits up to 10 s for a callback's result.</summary>

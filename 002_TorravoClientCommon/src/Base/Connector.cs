@@ -91,8 +91,17 @@ namespace Torravo.Client.Common.Base
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    if (line.Length > 0)
+                    if (line.Length == 0)
+                        continue;
+                    try
+                    {
                         Raise(ConnectorEvent.Data, line);
+                    }
+                    catch (Exception ex)
+                    {
+                        // A message its handler cannot take is logged; the link goes on.
+                        _log.Error("Handling " + line + ": " + ex);
+                    }
                 }
             }
             catch (Exception ex)
