@@ -4,8 +4,6 @@ using Torravo.Client.Common.Model;
 using Torravo.Client.Common.Util;
 
 using Torravo.Client.Trader.Util;
-using Torravo.Client.Trader.Util.Mvvm;
-using Torravo.Client.Trader.Views.Order;
 using System.Windows;
 
 namespace Torravo.Client.Trader.Model
@@ -374,7 +372,7 @@ namespace Torravo.Client.Trader.Model
 
                     // Statuses outside the four handled here are shown as unknown instead of
                     // failing.
-                    if (lstModel[i].Status == EOrderStatus.Cancel)
+                    if (lstModel[i].Status == EOrderStatus.Canceled)
                     {
                         onModel.Status = "取消";
                     }
@@ -382,11 +380,11 @@ namespace Torravo.Client.Trader.Model
                     {
                         onModel.Status = "完成";
                     }
-                    else if (lstModel[i].Status == EOrderStatus.Waiting)
+                    else if (lstModel[i].Status == EOrderStatus.Queue)
                     {
                         onModel.Status = "等待";
                     }
-                    else if (lstModel[i].Status == EOrderStatus.Reject)
+                    else if (lstModel[i].Status == EOrderStatus.Error)
                     {
                         onModel.Status = "拒绝";
                     }
@@ -412,7 +410,7 @@ namespace Torravo.Client.Trader.Model
                     onModel.CashAmount = lstModel[i].CashAmount.FormatToData(2);
                     // Trigger orders, and the opening leg of an IFDONEOCO order, cannot be edited;
                     // a closing IFDONEOCO leg and every other type stays editable.
-                    if (lstModel[i].DealType==EDealType.TiggerOrder ||(lstModel[i].OpenClose == EOpenClose.Open &&lstModel[i].DealType==EDealType.IFDONEOCO))
+                    if (lstModel[i].DealType==EDealType.TraceOrder ||(lstModel[i].OpenClose == EOpenClose.Open &&lstModel[i].DealType==EDealType.StopGainLossOrder))
                     {
                         onModel.CanUpdateOrder=Visibility.Collapsed;
                     }
@@ -445,15 +443,15 @@ namespace Torravo.Client.Trader.Model
         {
             switch (dealType)
             {
-                case EDealType.Limit:
+                case EDealType.LimitOrder:
                     {
                         return "限价单";
                     }
-                case EDealType.Market:
+                case EDealType.MarketOrder:
                     {
                         return "市价单";
                     }
-                case EDealType.IFDONEOCO:
+                case EDealType.StopGainLossOrder:
                     {
                         // The opening leg of IFDONEOCO is shown as a plain limit order; the
                         // closing leg carries the stop-gain/stop-loss pair.
@@ -464,15 +462,15 @@ namespace Torravo.Client.Trader.Model
                         else
                         { return "止盈/止损单"; }
                     }
-                case EDealType.IFDONE:
+                case EDealType.StopGainOrder:
                     {
                         return "止盈单";
                     }
-                case EDealType.OCO:
+                case EDealType.StopLossOrder:
                     {
                         return "止损单";
                     }
-                case EDealType.TiggerOrder:
+                case EDealType.TraceOrder:
                     {
                         return "破位单";
                     }

@@ -88,7 +88,7 @@ namespace Torravo.Client.Trader.Util
         /// <param name="num"> 小数点保留位数</param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static string FormatToData(double obj, int num)
+        public static string FormatToData(this double obj, int num)
         {
             if (num == 2)
             {
@@ -133,7 +133,7 @@ namespace Torravo.Client.Trader.Util
         /// <param name="DecimalNum">小数点后位数，默认为0</param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static string FormatToPrice(float value, int DecimalNum = 0)
+        public static string FormatToPrice(this float value, int DecimalNum = 0)
         {
             float f = value;
             var valueStr = FormatToDecimal(f, DecimalNum);

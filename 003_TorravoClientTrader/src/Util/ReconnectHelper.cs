@@ -110,7 +110,7 @@ namespace Torravo.Client.Trader.Util
 
             string ssmIP = AppInfo.Instance().EOMS.SSMIP;
             int ssmPort = AppInfo.Instance().EOMS.SSMPort;
-            Common.Model.LoginObject Login = AppInfo.Instance().Login;
+            Torravo.Client.Common.Model.LoginObject Login = AppInfo.Instance().Login;
             string localIP = InitService.Instance().WanIP;
             SSMService.Instance().Login(ssmIP, ssmPort, Login.Username, Login.Password, localIP, 10, getDelay());
         }

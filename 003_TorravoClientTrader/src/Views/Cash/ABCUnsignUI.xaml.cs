@@ -22,10 +22,10 @@ namespace Torravo.Client.Trader.Views.Cash
             {
                 // The user name is appended raw to the configured URI, which must already end with
                 // the query parameter awaiting it; it is not URL-encoded.
-                this.webBrowser.Navigate(AppUris.Instance().AbcUnsignUris + AppInfo.Instance().Login.Username + "&IsMember=false");
+                this.webBrowser.Navigate(ConstsTrader.CASH_ABCUnSignURL + "?AcctID=" + AppInfo.Instance().Login.Username + "&IsMember=false");
             }catch
             {
-                MessageBox.Show(CashConfig.Instance().AbcUnsignFail, CashConfig.Instance().AbcTitle);
+                MessageBox.Show("进入农行解约时出错", "农行出入金");
             }
         }
 

@@ -42,7 +42,7 @@ namespace Torravo.Client.Trader.Views.Cash
         {
             float num;
             string text;
-            MoneyVoucherObject.MoneyInOut moneyInOut = MoneyVoucherObject.MoneyInOut.IN;
+            MoneyVoucherObject.MoneyInOut moneyInOut = MoneyVoucherObject.MoneyInOut.CashIn;
             // The checks run in order and only the first failing one is shown; nothing is sent
             // unless all of them pass.
             if (this.cbInOut.SelectedIndex == -1)
@@ -75,11 +75,11 @@ namespace Torravo.Client.Trader.Views.Cash
                 // Index 0 is the first combo item (in); any other selected index means out.
                 if (this.cbInOut.SelectedIndex == 0)
                 {
-                    moneyInOut = MoneyVoucherObject.MoneyInOut.IN;
+                    moneyInOut = MoneyVoucherObject.MoneyInOut.CashIn;
                 }
                 else
                 {
-                    moneyInOut = MoneyVoucherObject.MoneyInOut.OUT;
+                    moneyInOut = MoneyVoucherObject.MoneyInOut.CashOut;
                 }
                 MoneyVoucherObject moneyVoucherObject = new MoneyVoucherObject();
                 moneyVoucherObject.AccountId = AppInfo.Instance().Login.Username;

@@ -126,30 +126,20 @@ namespace Torravo.Client.Trader.Views.Home
         }
 
         /// <summary>
-        /// The button inside each row fires for the list's current selection, not necessarily the
-        /// row whose button was clicked.
+        /// The button inside each row acts on its own row, the item its DataContext holds.
         /// </summary>
         private void Button_Click_DelData(object sender, RoutedEventArgs e)
         {
-            var index = SelectedDataList.SelectedIndex;
-            if (index < 0)
-            {
-                return;
-            }
-            // Add before RemoveAt so the item is read while the index still points at it.
-            _allObservableCollection.Add(_selectedObservableCollection[index]);
-            _selectedObservableCollection.RemoveAt(index);
+            var item = (SubPriceResultObjectVO)((FrameworkElement)sender).DataContext;
+            _allObservableCollection.Add(item);
+            _selectedObservableCollection.Remove(item);
         }
 
         private void Button_Click_AddData(object sender, RoutedEventArgs e)
         {
-            var index = AllDataList.SelectedIndex;
-            if (index < 0)
-            {
-                return;
-            }
-            _selectedObservableCollection.Add(_allObservableCollection[index]);
-            _allObservableCollection.Remove(_allObservableCollection[index]);
+            var item = (SubPriceResultObjectVO)((FrameworkElement)sender).DataContext;
+            _selectedObservableCollection.Add(item);
+            _allObservableCollection.Remove(item);
         }
 
     }

@@ -52,10 +52,10 @@ namespace Torravo.Client.Trader.Views.Home
             // Until the first price callback arrives the limits stay 0 with Min, so any
             // non-negative price passes the check in btnUpd_Click.
             mPriceValue = 0;
-            mPriceCondition = PriceHelper.PriceCondition.Min;
+            mPriceCondition = PriceHelper.PriceCondition.GreaterEqual;
 
             mPriceValue1 = 0;
-            mPriceCondition1 = PriceHelper.PriceCondition.Min;
+            mPriceCondition1 = PriceHelper.PriceCondition.GreaterEqual;
 
             InitializeComponent();
         }
@@ -83,7 +83,7 @@ namespace Torravo.Client.Trader.Views.Home
             // 改建仓单数量、建仓委托价、平止损价格，止盈价格是否可调
             numQty.IsEnabled = true;
 
-            if (others2.DealType != EDealType.StopWinAndStopLossSelected)
+            if (others2.DealType != EDealType.StopGainLossOrder)
             {
                 // 单一止盈或止损
                 panelPrice1.Visibility = System.Windows.Visibility.Collapsed;
@@ -109,19 +109,19 @@ namespace Torravo.Client.Trader.Views.Home
             numLimitPrice.Number = float.Parse(OrderBook.DelegatePrice.ToString());
             numQty.Number = OrderBook.Number.ToString();
 
-            if (others2.DealType == EDealType.WinningLimitSelected)
+            if (others2.DealType == EDealType.StopGainOrder)
             {
                 // 止盈价格
                 txtPrice.Content = "平仓止盈价";
                 numLimitPrice.Number = others2.StopGainPrice;
             }
-            else if (others2.DealType == EDealType.StopLossSelected)
+            else if (others2.DealType == EDealType.StopLossOrder)
             {
                 // 止损
                 txtPrice.Content = "平仓止损价";
                 numLimitPrice.Number = others2.StopLossPrice;
             }
-            else if (others2.DealType == EDealType.StopWinAndStopLossSelected)
+            else if (others2.DealType == EDealType.StopGainLossOrder)
             {
                 txtPrice.Content = "平仓止盈价";
                 numLimitPrice.Number = others2.StopGainPrice;
@@ -134,7 +134,7 @@ namespace Torravo.Client.Trader.Views.Home
 
             // Orders with OpenClose SecondAdd keep their quantity fixed; only the price can be
             // changed.
-            if (others2.OpenClose == EOpenClose.SecondAdd)
+            if (others2.OpenClose == EOpenClose.Close)
             {
                 numQty.IsEnabled = false;
             }
@@ -163,33 +163,33 @@ namespace Torravo.Client.Trader.Views.Home
             OrderBookObject others2 = OrderBook.RawOrder;
             switch (others2.DealType)
             {
-            	case EDealType.Market:
+            	case EDealType.MarketOrder:
                     priceName = "建仓委托价";
-                    PriceHelper.CheckOpenLimitPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, ref mPriceCondition, ref mPriceValue);
+                    PriceHelper.CheckOpenLimitPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition, out mPriceValue);
 
                     break;
-                case EDealType.WinningLimitSelected:
+                case EDealType.StopGainOrder:
                     priceName = "平仓止盈价";
-                    PriceHelper.CheckCloseStopGainPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, ref mPriceCondition, ref mPriceValue);
+                    PriceHelper.CheckCloseStopGainPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition, out mPriceValue);
 
                     break;
-                case EDealType.StopLossSelected:
+                case EDealType.StopLossOrder:
                     priceName = "平仓止损价";
-                    PriceHelper.CheckCloseStopLossPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, ref mPriceCondition, ref mPriceValue);
+                    PriceHelper.CheckCloseStopLossPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition, out mPriceValue);
 
                     break;
-                case EDealType.StopWinAndStopLossSelected:
+                case EDealType.StopGainLossOrder:
                     priceName = "平仓止盈价";
-                    PriceHelper.CheckCloseStopGainPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, ref mPriceCondition, ref mPriceValue);
+                    PriceHelper.CheckCloseStopGainPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition, out mPriceValue);
                     priceName1 = "平仓止损价";
                     // The second limit has its own condition and value so the stop-loss bound is
                     // checked independently of the take-profit bound.
-                    PriceHelper.CheckCloseStopLossPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, ref mPriceCondition1, ref mPriceValue1);
+                    PriceHelper.CheckCloseStopLossPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition1, out mPriceValue1);
 
                     break;
             }
 
-            if (mPriceCondition == PriceHelper.PriceCondition.Min)
+            if (mPriceCondition == PriceHelper.PriceCondition.GreaterEqual)
             {
                 pricePrefix = "≥";
             }
@@ -201,7 +201,7 @@ namespace Torravo.Client.Trader.Views.Home
             // For single-price orders mPriceCondition1 stays Min and mPriceValue1 stays 0, so the
             // hidden second row shows "≥0"; it is never checked because btnUpd_Click tests the
             // second price only for the two-sided deal type.
-            if (mPriceCondition1 == PriceHelper.PriceCondition.Min)
+            if (mPriceCondition1 == PriceHelper.PriceCondition.GreaterEqual)
             {
                 pricePrefix1 = "≥";
             }
@@ -261,7 +261,7 @@ namespace Torravo.Client.Trader.Views.Home
 
             // The comparisons use the latest limits from the price feed, so a price valid when
             // typed can be rejected if the market moved before clicking.
-            if (mPriceCondition == PriceHelper.PriceCondition.Min)
+            if (mPriceCondition == PriceHelper.PriceCondition.GreaterEqual)
             {
                 if (delegatePrice < mPriceValue)
                 {
@@ -278,9 +278,9 @@ namespace Torravo.Client.Trader.Views.Home
                 }
             }
 
-            if (others2.DealType == EDealType.StopWinAndStopLossSelected)
+            if (others2.DealType == EDealType.StopGainLossOrder)
             {
-                if (mPriceCondition1 == PriceHelper.PriceCondition.Min)
+                if (mPriceCondition1 == PriceHelper.PriceCondition.GreaterEqual)
                 {
                     if (delegatePrice1 < mPriceValue1)
                     {
@@ -304,7 +304,7 @@ namespace Torravo.Client.Trader.Views.Home
 
             // The per-symbol position cap applies only to opening orders; a close order's quantity
             // is not checked against it.
-            if (others2.OpenClose == EOpenClose.OpenHold)
+            if (others2.OpenClose == EOpenClose.Open)
             {
                 //检查该品种（建仓）订单最大数量
                 bool bCheckResult = PriceHelper.CheckSymbolOpenQty(others2.StockSymbol, num);
@@ -326,7 +326,7 @@ namespace Torravo.Client.Trader.Views.Home
 
             // A two-sided order is two server orders, one per trigger, each sent with the same
             // quantity; the single case uses the order's own number.
-            if (others2.DealType != EDealType.StopWinAndStopLossSelected)
+            if (others2.DealType != EDealType.StopGainLossOrder)
             {
                 // 单一止盈或止损
                 OrderBooks.Instance().ChangeOrder(AppInfo.Instance().Login.Username, AppInfo.Instance().Login.Password, AppInfo.Instance().LoginResult.SessionKey,

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -37,6 +38,9 @@ namespace Torravo.Client.Trader.Views.Home
         {
             InitializeComponent();
             Initialize();
+            // A new alert watches the whole day until changed.
+            tStartTime.Time = "00:00:00";
+            tEndTime.Time = "23:59:59";
         }
 
         public WarningSetUp(AlertResultObjectVO resultObejct)
@@ -111,14 +115,14 @@ namespace Torravo.Client.Trader.Views.Home
                 if (a.Condition == 1)
                 {
                     cb_Risk.IsChecked = true;
-                    // Condition1 1 means the upper limit, taken from Value1. Condition1 2 means
-                    // the lower limit, taken from Value2. Only one of the two is restored.
+                    // Condition1 1 means the upper limit, taken from Value1. Condition2 1 means
+                    // the lower limit, taken from Value2. Either or both are restored.
                     if (a.Condition1 == 1)
                     {
                         cb_RiskBig.IsChecked = true;
                         _RiskBigValue.Number = a.Value1.ToString();
                     }
-                    else if (a.Condition1 == 2)
+                    if (a.Condition2 == 1)
                     {
                         cb_RiskSmall.IsChecked = true;
                         _RiskSmallValue.Number = a.Value2.ToString();
@@ -132,7 +136,7 @@ namespace Torravo.Client.Trader.Views.Home
                         cb_CurrentInterestBig.IsChecked = true;
                         _CurrentInterestBigValue.Number = a.Value1.ToString();
                     }
-                    else if (a.Condition1 == 2)
+                    if (a.Condition2 == 1)
                     {
                         cb_CurrentInterestSmall.IsChecked = true;
                         _CurrentInterestSmallValue.Number = a.Value2.ToString();
@@ -146,7 +150,7 @@ namespace Torravo.Client.Trader.Views.Home
                         cb_ProfitBig.IsChecked = true;
                         _ProfitBigValue.Number = a.Value1.ToString();
                     }
-                    else if (a.Condition1 == 2)
+                    if (a.Condition2 == 1)
                     {
                         cb_ProfitSmall.IsChecked = true;
                         _ProfitSmallValue.Number = a.Value2.ToString();
@@ -156,32 +160,9 @@ namespace Torravo.Client.Trader.Views.Home
 
             if (!string.IsNullOrEmpty(a.AlertWay))
             {
-                // AlertWay holds newline-separated labels. With two entries only the second is
-                // inspected, and with one entry only the first.
-                string[] AlertWays = a.AlertWay.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                if (AlertWays.Length == 2)
-                {
-                    if (AlertWays[1] == "声音提示")
-                    {
-                        cb_IsSound.IsChecked = true;
-                    }
-                    else
-                    {
-                        cb_IsPop.IsChecked = true;
-                    }
-
-                }
-                else
-                {
-                    if (AlertWays[0] == "弹出信息")
-                    {
-                        cb_IsPop.IsChecked = true;
-                    }
-                    else
-                    {
-                        cb_IsSound.IsChecked = true;
-                    }
-                }
+                // AlertWay is "信息", "声音" or "信息、声音", as AlertResultObjectVO writes it.
+                cb_IsPop.IsChecked = a.AlertWay.Contains("信息");
+                cb_IsSound.IsChecked = a.AlertWay.Contains("声音");
                 // Frequency is restored only when AlertWay is present. Otherwise the defaults from
                 // Initialize remain.
                 cb_FrequencySecond.Text = a.FrequencySecond.ToString();
@@ -234,10 +215,8 @@ namespace Torravo.Client.Trader.Views.Home
                 // (SeqId 0 with no match) passes through here.
                 AppInfo.Instance().AppConfig.PriceAlert.Remove(oldItem);
                 AlertPriceConfigObject priceConfig = new AlertPriceConfigObject();
-                // The new id is the price alert count plus the account alert count plus one,
-                // counted after the old entry is removed. Example: with 2 price alerts and 1
-                // account alert, editing one price alert gives 1 + 1 + 1 = 3.
-                priceConfig.SeqId = AppInfo.Instance().AppConfig.PriceAlert.Count + 1 + AppInfo.Instance().AppConfig.AccountAlert.Count;
+                // The new id is one above every id in use, so it never repeats one.
+                priceConfig.SeqId = NextSeqId();
 
                 priceConfig.StartTime = Convert.ToDateTime(tStartTime.Time);
                 priceConfig.EndTime = Convert.ToDateTime(tEndTime.Time);
@@ -245,13 +224,11 @@ namespace Torravo.Client.Trader.Views.Home
                 // 1 means buy price and 2 means sell price. This matches how AlertNumberSetting
                 // restores the radio buttons.
                 priceConfig.BuySell = (rSellPrice.IsChecked == true) ? 2 : 1;
-                // Convert.ToInt64 throws on text with a decimal point or other non-integer text,
-                // and gives 0 for a null string. The stored limit is therefore always a whole
-                // number.
-                priceConfig.Value1 = (float)Convert.ToInt64(GreaterValue.Number);
+                // Convert.ToSingle takes decimals and gives 0 for a null string.
+                priceConfig.Value1 = Convert.ToSingle(GreaterValue.Number);
                 priceConfig.Condition1 = (cbGreaterEqual.IsChecked == true) ? 1 : 0;
 
-                priceConfig.Value2 = (float)Convert.ToInt64(LossValue.Number);
+                priceConfig.Value2 = Convert.ToSingle(LossValue.Number);
                 priceConfig.Condition2 = (cbLossEqual.IsChecked == true) ? 1 : 0;
 
                 priceConfig.AlertPop = (cb_IsPop.IsChecked == true) ? 1 : 0;
@@ -286,15 +263,15 @@ namespace Torravo.Client.Trader.Views.Home
                 for (int i = 0; i < vos.Count; i++)
                 {
                     accountConfig = new AlertAccountConfigObject();
-                    // The account list is only extended after the loop, so every item built in one
-                    // pass sees the same counts and gets the same id.
-                    accountConfig.SeqId = AppInfo.Instance().AppConfig.PriceAlert.Count + 1 + AppInfo.Instance().AppConfig.AccountAlert.Count;
+                    // The account list is only extended after the loop, so the items built in one
+                    // pass count up from the next free id.
+                    accountConfig.SeqId = NextSeqId() + i;
                     accountConfig.StartTime = Convert.ToDateTime(tStartTime.Time);
                     accountConfig.EndTime = Convert.ToDateTime(tEndTime.Time);
                     accountConfig.Type = vos[i].TypeNum;
-                    accountConfig.Value1 = (float)Convert.ToInt64(vos[i].MaxValue);
+                    accountConfig.Value1 = Convert.ToSingle(vos[i].MaxValue);
                     accountConfig.Condition1 = vos[i].MaxCheck;
-                    accountConfig.Value2 = (float)Convert.ToInt64(vos[i].MinValue);
+                    accountConfig.Value2 = Convert.ToSingle(vos[i].MinValue);
                     accountConfig.Condition2 = vos[i].MinCheck;
 
 
@@ -330,6 +307,16 @@ namespace Torravo.Client.Trader.Views.Home
             // The dialog closes only when a save completes. Every refusal above returns and keeps
             // the dialog open.
             this.Close();
+        }
+
+        /// <summary>
+        /// One above the highest alert id in use, price or account.
+        /// </summary>
+        private static int NextSeqId()
+        {
+            AppConfigObject config = AppInfo.Instance().AppConfig;
+            return Math.Max(config.PriceAlert.Select(p => p.SeqId).DefaultIfEmpty(0).Max(),
+                            config.AccountAlert.Select(p => p.SeqId).DefaultIfEmpty(0).Max()) + 1;
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ namespace Torravo.Client.Trader.Views.Update
       }
       try
       {
-        // A null config is handled like a missing URL, but execution still falls through to
-        // CheckVersion, where IsNeedUpdate returns false for null.
+        // A null config is handled like a missing URL: the check ends here.
         this.config = new UpdateConfigObject().Read();
         if (this.config == null)
         {
@@ -105,6 +104,7 @@ namespace Torravo.Client.Trader.Views.Update
               }
             ));
           }
+          return;
         }
       }
       catch (Exception e)

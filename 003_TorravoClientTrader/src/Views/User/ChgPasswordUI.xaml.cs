@@ -14,15 +14,22 @@ namespace Torravo.Client.Trader.Views.User
   public partial class ChgPasswordUI : Window
   {
     /// <summary>
-    /// Registering here replaces any handler set earlier on the shared InitService instance, so the
-    /// most recently opened dialog receives the result.
+    /// Registering here replaces the handlers set earlier on the shared InitService instance, so the
+    /// most recently opened dialog receives the result; closing gives the earlier ones back.
     /// </summary>
     public ChgPasswordUI()
     {
       InitializeComponent();
 
+      InitService.ChangePasswordResult previousChangePasswordResult = InitService.Instance().OnChangePasswordResult;
+      InitService.ErrorResult previousErrorResult = InitService.Instance().OnErrorResult;
       InitService.Instance().OnChangePasswordResult = new InitService.ChangePasswordResult(this.ChangePasswordResult);
       InitService.Instance().OnErrorResult = new InitService.ErrorResult(this.ErrorResult);
+      this.Closed += delegate
+      {
+        InitService.Instance().OnChangePasswordResult = previousChangePasswordResult;
+        InitService.Instance().OnErrorResult = previousErrorResult;
+      };
     }
     private void btnCancel_Click(object sender, RoutedEventArgs e)
     {

@@ -126,9 +126,9 @@ namespace Torravo.Client.Trader.Views.User {
             for (int i = 0; i < oConfig.ServerList.Count; i++) {
 
                 oItem = new ComboBoxItem();
-                // The item text comes from the resource whose key is the server Code, so it
-                // changes when the resources change. DataContext keeps the raw Code.
-                oItem.SetResourceReference(ComboBoxItem.ContentProperty, oConfig.ServerList[i].Code);
+                // The item shows the server's DisplayName, which Login_Click looks the choice up
+                // by. DataContext keeps the raw Code.
+                oItem.Content = oConfig.ServerList[i].DisplayName;
                 oItem.DataContext = oConfig.ServerList[i].Code;
 
                 listItem.Add(oItem);
@@ -240,8 +240,10 @@ namespace Torravo.Client.Trader.Views.User {
         /// <param name="oLostConnection"></param>
         private void _loseConenction(LostConnectionObject oLostConnection) {
 
-            // Only a LOSE reason is reported. Other reasons are ignored silently.
-            if(oLostConnection.LostReason == LostConnectionObject.Reason.LOSE) {
+            // A failed connect (RetryOver) is reported and the button given back. Other reasons
+            // are ignored silently.
+            if(oLostConnection.LostReason == LostConnectionObject.Reason.RetryOver) {
+                this.Dispatcher.Invoke(new Action(delegate { this.btnOK.IsEnabled = true; }));
                 MessageBox.Show("无法连接到SSM服务器", "提示");
             }
         }
