@@ -117,5 +117,47 @@ namespace Trader.Tests
             Assert.Equal(90f.FormatToPrice(2), row.AvgPrice);
             Assert.Null(new HoldDetailGroupObjectVO().DataProcess(new List<HoldDetailGroupObject>()));
         }
+
+        [Fact]
+        public void PositionsAndQuotesBecomeRows()
+        {
+            PriceList.Instance().AddPrice(new SubPriceResultObject { StockSymbol = "APX", NameCN = "甲", Buy = 100, Sell = 101, High = 105, Low = 95, ClosePrice = 102, UpdateTime = "1", Multiplier = 1, DecimalNum = 2 });
+            var positions = new List<AccountPositionResultObject>
+            {
+                new AccountPositionResultObject { AccountId = "demo", Symbol = "APX", LongPosition = 3, LongAvgPrice = 99, TodayOpenLongQty = 1, BODLongPosition = 2 },
+                new AccountPositionResultObject { AccountId = "demo", Symbol = "APY", ShortPosition = 2, ShortAvgPrice = 50 }
+            };
+            List<AccountPositionResultObjectVO> rows = new AccountPositionResultObjectVO().DataProcess(positions);
+            AccountPositionResultObjectVO longRow = rows[0];
+            Assert.Equal("买入", longRow.Direction);
+            Assert.Equal(3, longRow.TotalHoldings);
+            Assert.Equal(1, longRow.DayHoldings);
+            Assert.Equal(2, longRow.HistoryHoldings);
+            Assert.Equal(101f.FormatToPrice(2), longRow.LastPrice);
+            Assert.Equal(TraderCommon.FormatToData(6f), longRow.FloatingProfit);
+            Assert.Equal("卖出", rows[1].Direction);
+            Assert.Equal(2, rows[1].TotalHoldings);
+            Assert.Null(new AccountPositionResultObjectVO().DataProcess(new List<AccountPositionResultObject>()));
+
+            SubPriceResultObjectVO quote = new SubPriceResultObjectVO().ObjectTransform(PriceList.Instance().GetPrice("APX"));
+            Assert.Equal("甲", quote.NameCN);
+            Assert.Equal(100.5f, quote.Latest);
+            Assert.Equal(SubPriceResultObject.PriceColor.Red, quote.HighColor);
+            Assert.Equal(SubPriceResultObject.PriceColor.Green, quote.LowColor);
+            Assert.Equal(SubPriceResultObject.PriceColor.Green, quote.LatestColor);
+            Assert.Equal(101f, quote.ASK.Single());
+        }
+
+        [Fact]
+        public void UpperLimitHoldsOnBothSides()
+        {
+            PriceList.Instance().AddPrice(new SubPriceResultObject { StockSymbol = "ULX", Buy = 100, Sell = 101, PriceSpread = 5, UpdateTime = "1" });
+            double upper;
+            Assert.Equal(2f, PriceHelper.GetUpperLimit("ULX", 103, 100, out upper));
+            Assert.Equal(105, upper);
+            Assert.Equal(0f, PriceHelper.GetUpperLimit("ULX", 106, 100, out upper));
+            Assert.Equal(0f, PriceHelper.GetUpperLimit("NONE", 1, 100, out upper));
+            Assert.Equal(0, upper);
+        }
     }
 }

@@ -332,6 +332,23 @@ namespace Torravo.Client.Common.Util
         /// <summary>
         /// 计算浮动盈亏
         /// </summary>
+        /// <summary>
+        /// The highest price an order may take: the market price of its side plus the symbol's
+        /// PriceSpread, rounded to two decimals. Returns how far price lies below it, 0 when it is
+        /// above it or the symbol has no quote.
+        /// </summary>
+        public static float GetUpperLimit(string symbol, float price, float marketPrice, out double upperLimit)
+        {
+            upperLimit = 0;
+            Model.SubPriceResultObject sub = PriceList.Instance().GetPrice(symbol);
+            if (sub == null)
+            {
+                return 0;
+            }
+            upperLimit = Math.Round(marketPrice + sub.PriceSpread, 2);
+            return (float)Math.Max(0, upperLimit - price);
+        }
+
         public static float CalcFloatPL(string symbol, Model.EBuySell buySell, int holdQty, float avgPrice, float marketBuy, float marketSell)
         {
             double floatPl = 0;

@@ -36,6 +36,12 @@ namespace Torravo.Client.Trader.Model
         public int Prompt { get; set; }
 
         /// <summary>
+        /// What the alert watches: the symbol of a price alert, the user of a risk alert, as
+        /// AlertResultObjectVO shows them.
+        /// </summary>
+        public string AlertObject { get; set; }
+
+        /// <summary>
         /// 处理预警结果
         /// </summary>
         /// <param name="oAlertResult">预警结果</param>
@@ -60,6 +66,7 @@ namespace Torravo.Client.Trader.Model
                 // For price alerts only PriceConfig is read, so it must be set whenever Type is
                 // Price; the same holds for AccountConfig below.
                 oResult.SeqId = oAlertResult.PriceConfig.SeqId;
+                oResult.AlertObject = oAlertResult.PriceConfig.Symbol;
 
                 if (oAlertResult.PriceConfig.BuySell == 1)
                 {
@@ -106,6 +113,7 @@ namespace Torravo.Client.Trader.Model
             {
                 oResult.Type = "风险预警";
                 oResult.SeqId = oAlertResult.AccountConfig.SeqId;
+                oResult.AlertObject = Util.AppInfo.Instance().AppConfig.Username;
 
                 if (oAlertResult.AccountConfig.Type == 1)
                 {

@@ -68,6 +68,10 @@ namespace Torravo.Client.Trader.Model
         /// 下单时间
         /// </summary>
         public string CreateTime { get; set; }
+        /// <summary>
+        /// The price the group was filled at; with Product and BuySell it keys the group.
+        /// </summary>
+        public float StrikePrice { get; set; }
 
         #endregion
 
@@ -122,6 +126,7 @@ namespace Torravo.Client.Trader.Model
                 }
                 model.HoldQty = lstModel[i].HoldQty;
                 model.HoldPrice = Util.Common.FormatToData(lstModel[i].Price);
+                model.StrikePrice = lstModel[i].Price;
 
                 // The average price comes from the per-symbol aggregate position, so every row of
                 // the same symbol and side shows the same average and profit is computed against
@@ -163,6 +168,19 @@ namespace Torravo.Client.Trader.Model
         #endregion
 
 
+
+        /// <summary>
+        /// Takes the changing figures of a fresh row of the same group, in place, so the grid keeps
+        /// the row.
+        /// </summary>
+        public void Update(HoldDetailGroupObjectVO other)
+        {
+            Name = other.Name;
+            HoldQty = other.HoldQty;
+            NowPrice = other.NowPrice;
+            AvgPrice = other.AvgPrice;
+            FloatingProfit = other.FloatingProfit;
+        }
 
         #region Constructors
 

@@ -239,5 +239,60 @@ namespace Torravo.Client.Trader.Util
             return newDate;
         }
 		#endregion
+
+		#region 行情
+		/// <summary>
+		/// The latest quote of a symbol, as PriceList holds it; null before one arrives.
+		/// </summary>
+		public static Torravo.Client.Common.Model.SubPriceResultObject FindByStockSymbol(string symbol)
+		{
+			return Torravo.Client.Common.Util.PriceList.Instance().GetPrice(symbol);
+		}
+
+		/// <summary>
+		/// The quote row of a symbol; null before a quote arrives.
+		/// </summary>
+		public static Torravo.Client.Trader.Model.SubPriceResultObjectVO GetPrice(string symbol)
+		{
+			var price = FindByStockSymbol(symbol);
+			return price == null ? null : new Torravo.Client.Trader.Model.SubPriceResultObjectVO().ObjectTransform(price);
+		}
+
+		/// <summary>
+		/// The price ticks steps of the smallest unit away: 100.5 moved 3 ticks at 2 decimals is
+		/// 100.53; a negative count moves down.
+		/// </summary>
+		public static double InverseTick(float price, int ticks, int decimalNum)
+		{
+			return Math.Round(price + ticks / Math.Pow(10, decimalNum), decimalNum);
+		}
+
+		/// <summary>
+		/// An amount as money, with thousands separators and two decimals: 1234.5 gives "1,234.50".
+		/// </summary>
+		public static string GetCurrencyPrice(this float value)
+		{
+			return value.ToString("N2");
+		}
+
+		/// <summary>
+		/// The product combo's item: the name, then the buy price with decimalNum decimals, or
+		/// missingPrice when the product has none.
+		/// </summary>
+		public static System.Windows.DataTemplate GetTemplate(int decimalNum, float missingPrice)
+		{
+			var panel = new System.Windows.FrameworkElementFactory(typeof(System.Windows.Controls.StackPanel));
+			panel.SetValue(System.Windows.Controls.StackPanel.OrientationProperty, System.Windows.Controls.Orientation.Horizontal);
+			var name = new System.Windows.FrameworkElementFactory(typeof(System.Windows.Controls.TextBlock));
+			name.SetBinding(System.Windows.Controls.TextBlock.TextProperty, new System.Windows.Data.Binding("NameCN"));
+			var price = new System.Windows.FrameworkElementFactory(typeof(System.Windows.Controls.TextBlock));
+			price.SetValue(System.Windows.FrameworkElement.MarginProperty, new System.Windows.Thickness(8, 0, 0, 0));
+			price.SetBinding(System.Windows.Controls.TextBlock.TextProperty,
+				new System.Windows.Data.Binding("Buy") { StringFormat = "F" + decimalNum, TargetNullValue = missingPrice });
+			panel.AppendChild(name);
+			panel.AppendChild(price);
+			return new System.Windows.DataTemplate { VisualTree = panel };
+		}
+		#endregion
     }
 }
