@@ -20,11 +20,11 @@ namespace Torravo.Client.Trader.Views.Home
             brush.Color = default(System.Windows.Media.Color);
             switch (subPriceResultObject.BuyColor)
             {
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.RED:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Red:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0xEB, 0x00, 0x10));
                     break;
 
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.GREEN:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Green:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0x1B, 0x8F, 0x2E));
                     break;
             }
@@ -50,11 +50,11 @@ namespace Torravo.Client.Trader.Views.Home
             brush.Color = default(System.Windows.Media.Color);
             switch (subPriceResultObject.SellColor)
             {
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.RED:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Red:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0xEB, 0x00, 0x10));
                     break;
 
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.GREEN:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Green:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0x1B, 0x8F, 0x2E));
                     break;
             }
@@ -172,11 +172,11 @@ namespace Torravo.Client.Trader.Views.Home
             brush.Color = default(System.Windows.Media.Color);
             switch (subPriceResultObject.BuyColor)
             {
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.RED:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Red:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0xEB, 0x00, 0x10));
                     break;
 
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.GREEN:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Green:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0x1B, 0x8F, 0x2E));
                     break;
             }
@@ -201,11 +201,11 @@ namespace Torravo.Client.Trader.Views.Home
             brush.Color = default(System.Windows.Media.Color);
             switch (subPriceResultObject.SellColor)
             {
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.RED:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Red:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0xEB, 0x00, 0x10));
                     break;
 
-                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.GREEN:
+                case Torravo.Client.Common.Model.SubPriceResultObject.PriceColor.Green:
                     brush.Color = (System.Windows.Media.Color.FromArgb(0xFF, 0x1B, 0x8F, 0x2E));
                     break;
             }
