@@ -220,6 +220,10 @@ namespace Torravo.Client.Trader.Views.Home
 
             PopupUIHelper.Instance().SetLabel(labPopup);
             PopupUIHelper.Instance().Start();
+
+            // A lost network connection ends the session from the UI thread.
+            InternetChecker.Instance().OnLostConnection = () => this.Dispatcher.Invoke(new Action(OnConnectionClosed));
+            InternetChecker.Instance().Start();
         }
 
         /// <summary>
@@ -625,6 +629,7 @@ namespace Torravo.Client.Trader.Views.Home
 			                  {
 				string message = accountBasicResult.AccountId + "/" + accountBasicResult.CompanyCode;
 				_UIStatusBar.updateMessage3(message);
+				UpdateAcountBasicInfo(accountBasicResult);
 			}));
 			
 			if (accountBasicResult.AccountId != AppInfo.Instance().Login.Username.Trim())
@@ -672,6 +677,8 @@ namespace Torravo.Client.Trader.Views.Home
 				{
 					updateCapital = delegate
 					    {
+						// The account panel, and the margin basis of the order quantities.
+						UpdateAcountCaptialInfo(accountCaptialResult);
 						this.pc_CapitalDetailControl.Balance =
 							accountCaptialResult.Balance.FormatToPrice();
 						this.pc_CapitalDetailControl.Available =
@@ -714,9 +721,9 @@ namespace Torravo.Client.Trader.Views.Home
 		}
 
 		/// <summary>
-		/// Marks one of two initial-data slots as arrived. When both have arrived, the one-time
-		/// flag is set and the other object is not null, it runs the UI setup step once, turns on
-		/// order pop-ups and clears the flag so it never runs again.
+		/// Marks one of two initial-data slots as arrived: 0 the capital reply, 1 the history of
+		/// open positions. When both have arrived and the window has loaded, it runs the UI setup
+		/// step once and turns on order pop-ups, again after each reconnect.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnInitialDataArrived(int index)
@@ -737,11 +744,15 @@ namespace Torravo.Client.Trader.Views.Home
 					}
 				}
 				 
-				if (arrivedCount == 2 && prevailDirection)
+				if (arrivedCount == 2)
 				{
-					this.Dispatcher.Invoke(new Action(OnInitialDataReady));
+					if (prevailDirection)
+					{
+						this.Dispatcher.Invoke(new Action(OnInitialDataReady));
+						prevailDirection = false;
+					}
+					// Ready again after every reconnect, which clears the flag.
 					_isReady = true;
-					prevailDirection = false;
 				}
 			}
 		}
@@ -774,18 +785,12 @@ namespace Torravo.Client.Trader.Views.Home
 				bool lockTaken = false;
 				try
 				{
-					List<AccountPositionResultObjectVO> oldResult;
 					Monitor.Enter(closePositionLock, ref lockTaken);
 					
-					oldResult = (from it in _dgPositionDataSource
-					             select it).ToList();
-					
-					// If the new list is shorter, the grid is cleared and the merge starts from an
-					// empty list. Note that this new list is not the bound collection.
-					if (oldResult.Count > lstResult.Count)
+					// If the new list is shorter, the grid is cleared and the merge starts again.
+					if (_dgPositionDataSource.Count > lstResult.Count)
 					{
 						dg_Position.Dispatcher.Invoke(new Action(ClearPositions));
-						oldResult = new List<AccountPositionResultObjectVO>();
 					}
 					
 					foreach (AccountPositionResultObjectVO position in lstResult)
@@ -800,10 +805,10 @@ namespace Torravo.Client.Trader.Views.Home
 								                              // Updating existing objects in place keeps the
 								                              // grid's row and selection instead of replacing the
 								                              // row.
-								                              var existing = oldResult.Find(p => p.Product == item.Product);
+								                              var existing = _dgPositionDataSource.FirstOrDefault(p => p.Product == item.Product);
 								                              if (existing == null)
 								                              {
-									                              oldResult.Add(item);
+									                              _dgPositionDataSource.Add(item);
 								                              }
 								                              else
 								                              {
@@ -821,14 +826,16 @@ namespace Torravo.Client.Trader.Views.Home
 							                              }
 							                              else
 							                              {
-								                              var existing = oldResult.Find(p => p.Product == item.Product);
+								                              var existing = _dgPositionDataSource.FirstOrDefault(p => p.Product == item.Product);
 								                              if (existing != null)
 								                              {
-									                              oldResult.Remove(existing);
+									                              _dgPositionDataSource.Remove(existing);
 								                              }
 							                              }
 						                              }));
 					}
+					// The rows are plain objects: the grid shows their new figures on a refresh.
+					dg_Position.Dispatcher.Invoke(new Action(dg_Position.Items.Refresh));
 				}
 				finally
 				{
@@ -894,13 +901,12 @@ namespace Torravo.Client.Trader.Views.Home
 		private void RefreshHoldingPrices()
 		{
 			// Updates prices only on holdings already in the bound list; new groups are not added
-			// here. The log call reads list.Count before the null check, so a null result throws
-			// there.
+			// here.
 			List<HoldDetailGroupObject> lstResult = HoldDetail.Instance().GetGroupList();
 			HoldDetailGroupObjectVO holdDetailGroupObjectVO = new HoldDetailGroupObjectVO();
 			List<HoldDetailGroupObjectVO> list = holdDetailGroupObjectVO.DataProcess(lstResult);
 			
-			_log.DebugFormat("HoldReFreshPrice: HoldDetailCount:{0},HoldDetailVO:{1}", lstResult.Count, list.Count);
+			_log.DebugFormat("HoldReFreshPrice: HoldDetailCount:{0},HoldDetailVO:{1}", lstResult.Count, list == null ? 0 : list.Count);
 			if (list != null)
 			{
 				foreach (HoldDetailGroupObjectVO holdDetailGroupObjectVO2 in list)
@@ -933,10 +939,11 @@ namespace Torravo.Client.Trader.Views.Home
 				HoldDetailGroupObjectVO holdDetailGroupObjectVO = new HoldDetailGroupObjectVO();
 				List<HoldDetailGroupObjectVO> list = holdDetailGroupObjectVO.DataProcess(lstResult);
 				
-				_log.InfoFormat("HoldRefreshBind: HoldDetailCount:{0},HoldDetailVO:{1}", lstResult.Count, list.Count);
+				_log.InfoFormat("HoldRefreshBind: HoldDetailCount:{0},HoldDetailVO:{1}", lstResult.Count, list == null ? 0 : list.Count);
 				if (list != null)
 				{
-					BindHoldingList();
+					// New groups join the bound list, emptied ones leave it.
+					dg_Holding.Dispatcher.Invoke(new Action(() => UpdateHoldDetailUI(list)));
 					foreach (HoldDetailGroupObjectVO holdDetailGroupObjectVO2 in list)
 					{
 						HoldDetailGroupObjectVO item = holdDetailGroupObjectVO2;
@@ -1345,6 +1352,7 @@ namespace Torravo.Client.Trader.Views.Home
             if (price.StockSymbol == this.symbleOpen)
             {
                 this.RefreshOpenPrice();
+                this.Dispatcher.Invoke(new Action(() => this.UpdateMarketPrice(price)));
             }
             if (price.StockSymbol == this.symbleClose)
             {
@@ -1456,6 +1464,7 @@ namespace Torravo.Client.Trader.Views.Home
             List<string> customPrice = AppInfo.Instance().AppConfig.CustomPrice;
             if ((customPrice == null) || (customPrice.Count == 0))
             {
+                customPrice = AppInfo.Instance().AppConfig.CustomPrice = customPrice ?? new List<string>();
                 // When no custom symbols are configured, the config list is seeded with the first
                 // symbols of the quote list, at most 8. For example, with 3 quotes 3 symbols are
                 // added, and with 12 quotes only the first 8 are added.
@@ -1583,6 +1592,11 @@ namespace Torravo.Client.Trader.Views.Home
             // Remaining counts are keyed by the alert's position in the configured list and start
             // at its FrequencyTimes. Each alert that is shown uses up one count, so with
             // FrequencyTimes 3 only the first three matching alerts are displayed or sounded.
+            // An alert no longer among the settings is not shown.
+            if (index < 0)
+            {
+                return;
+            }
             if (!this.hashCodeToIndex.ContainsKey(index))
             {
                 this.hashCodeToIndex.Add(index, list[index].FrequencyTimes);
@@ -1793,6 +1807,7 @@ namespace Torravo.Client.Trader.Views.Home
                     SubPriceResultObject objA = PriceList.Instance().GetPrice(this.symbleOpen);
                     if (objA != null)
                     {
+                        this.UpdateMarketPrice(objA);
                         float restrictPrice = 0f;
                         float stopGainPrice = 0f;
                         float stopLossPrice = 0f;
@@ -1865,54 +1880,26 @@ namespace Torravo.Client.Trader.Views.Home
                             double upperLimit;
                             this.jc_Products.Dispatcher.Invoke(new Action(delegate () {
                                 this.jc_BuyRadionBtn.Content = "买入" +
-                                    (displayPrice > 0f ? String.Format("\t {0:C4}", displayPrice) : null);
+                                    (objA.Buy > 0f ? String.Format("\t {0:C4}", objA.Buy) : null);
                                 this.jc_SellRadionBtn.Content = "卖出" +
-                                    (displayPrice > 0f ? String.Format("\t {0:C4}", displayPrice) : null);
+                                    (objA.Sell > 0f ? String.Format("\t {0:C4}", objA.Sell) : null);
                             }), new object[0]);
                             // The limit, stop-profit, stop-loss and trace labels are written only
                             // when GetUpperLimit returns a positive value and also sets a positive
                             // upperLimit. Otherwise those labels keep their previous text.
                             if ((PriceHelper.GetUpperLimit(this.symbleOpen, restrictPrice, 
-                                objA.Buy, out upperLimit) > 0f) && (upperLimit > 0.0))
+                                displayPrice, out upperLimit) > 0f) && (upperLimit > 0.0))
                             {
                                 this.jc_Products.Dispatcher.Invoke(new Action(delegate () {
                                     (this.pc_Products.FindName("p_restrictPrice") as Label).Content =
                                         (restrictPrice > 0f) ?
                                             ("\t " + pricePrefix + String.Format("{0:C4}", restrictPrice)) : null;
-                                    (this.pc_Products.FindName("p_stopProfitPrice") as Label).Content = 
+                                    (this.pc_Products.FindName("p_stopProfitPrice") as Label).Content =
                                         (stopGainPrice > 0) ?
-                                            ("\t " + stopGainPrefix + ((stopGainPrice * 100) <= 10 ?
-                                                (stopGainPrice * 100).ToString().Substring(0, 
-                                                    ((stopGainPrice * 100).ToString().Length >= 7 ? 7 :
-                                                        (stopGainPrice * 100).ToString().Length)) + "%" :
-                                                ((stopGainPrice * 100) <= 50 ?
-                                                    (stopGainPrice * 100).ToString().Substring(0, 
-                                                        ((stopGainPrice * 100).ToString().Length >= 8 ?
-                                                        8 : (stopGainPrice * 100).ToString().Length)) + "%" :
-                                                    ((stopGainPrice * 100) <= 88 ?
-                                                        (stopGainPrice * 100).ToString().Substring(0,
-                                                             ((stopGainPrice * 100).ToString().Length >= 9 ?
-                                                             9 : (stopGainPrice * 100).ToString().Length)) + "%" :
-                                                             (stopGainPrice * 100).ToString().Substring(0,
-                                                                ((stopGainPrice * 100).ToString().Length >= 8 ?
-                                                                8 : (stopGainPrice * 100).ToString().Length)) + "%")))) : "/";
+                                            ("\t " + stopGainPrefix + String.Format("{0:C4}", stopGainPrice)) : "/";
                                     (this.pc_Products.FindName("p_stopLossPrice") as Label).Content =
                                         (stopLossPrice > 0) ?
-                                            ("\t " + stopLossPrefix + ((stopLossPrice * 100) <= 10 ?
-                                                (stopLossPrice * 100).ToString().Substring(0, 
-                                                    ((stopLossPrice * 100).ToString().Length >= 7 ? 7 :
-                                                        (stopLossPrice * 100).ToString().Length)) + "%" :
-                                                ((stopLossPrice * 100) <= 50 ?
-                                                    (stopLossPrice * 100).ToString().Substring(0, 
-                                                        ((stopLossPrice * 100).ToString().Length >= 8 ?
-                                                        8 : (stopLossPrice * 100).ToString().Length)) + "%" :
-                                                    ((stopLossPrice * 100) <= 88 ?
-                                                        (stopLossPrice * 100).ToString().Substring(0,
-                                                             ((stopLossPrice * 100).ToString().Length >= 9 ?
-                                                             9 : (stopLossPrice * 100).ToString().Length)) + "%" :
-                                                             (stopLossPrice * 100).ToString().Substring(0,
-                                                                ((stopLossPrice * 100).ToString().Length >= 8 ?
-                                                                8 : (stopLossPrice * 100).ToString().Length)) + "%")))) : "/";
+                                            ("\t " + stopLossPrefix + String.Format("{0:C4}", stopLossPrice)) : "/";
                                     (this.jc_trace.FindName("p_tracePriceValue") as Label).Content =
                                         (upDownPrice > 0f) ?
                                             ("\t " + tracePricePrefix + String.Format("{0:C4}", upDownPrice)) : null;
@@ -1927,6 +1914,8 @@ namespace Torravo.Client.Trader.Views.Home
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnOpenDirectionChecked(object sender, RoutedEventArgs e)
         {
+            // The market price shown follows the side: the buy price for a buy.
+            JC_hf_JCF_bHh = this.jc_BuyRadionBtn.IsChecked == true;
             if (!string.IsNullOrEmpty(this.symbleOpen))
             {
                 // The flag is cleared while the open-order form is rebuilt for the new direction,
@@ -2311,7 +2300,8 @@ namespace Torravo.Client.Trader.Views.Home
             PriceHelper.CheckCloseStopLossPrice(symbleClose, buySell, 0f, price.Buy, price.Sell, out condition, out stopLossPrice);
             this.Dispatcher.Invoke(new Action(() =>
             {
-
+                pc_dyStopGainPrice.Content = stopGainPrefix + stopGainPrice;
+                pc_dyStopLossPrice.Content = stopLossPrefix + stopLossPrice;
             }));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2393,7 +2383,7 @@ namespace Torravo.Client.Trader.Views.Home
                 return;
             }
 
-            if (_listSubPriceResult.Count != 0 && _listSubPriceResult != null)
+            if (_listSubPriceResult != null && _listSubPriceResult.Count != 0)
             {
                 // If nothing is selected yet, the first symbol in the price list becomes the
                 // selected one.
@@ -2519,7 +2509,6 @@ namespace Torravo.Client.Trader.Views.Home
             // The config is written before the window closes, so view choices such as PriceShow
             // are saved.
             appConfig.Write();
-            StopAllService();
             Close();
         }
         /// <summary>
@@ -2633,9 +2622,13 @@ namespace Torravo.Client.Trader.Views.Home
             }
 
             SubPriceResultObject priceVO = PriceList.Instance().GetPrice(symbleOpen);
-            // The Chinese product name is shown in the confirmation when a quote exists; otherwise
-            // the raw symbol is shown.
-            string symbolName = priceVO != null ? priceVO.NameCN : symbleOpen;
+            // Without a quote there is no price to check the order against.
+            if (priceVO == null)
+            {
+                new PopWindow("该产品暂无行情！", "建仓提示").Show();
+                return;
+            }
+            string symbolName = priceVO.NameCN;
 
             // Buying is measured against the Buy quote and selling against the Sell quote. That
             // price feeds the maximum-quantity calculation.
@@ -2833,7 +2826,6 @@ namespace Torravo.Client.Trader.Views.Home
                 openTracePrice = jc_tracePrice.Number;
                 if (openTracePrice <= 0)
                 {
-                    System.Windows.MessageBox.Show("请检查您输入的破仓单价格！", "建仓提示");
                     PopWindow win = new PopWindow("请检查您输入的破仓单价格！", "建仓提示");
                     win.Show();
                     return;
@@ -3223,7 +3215,7 @@ namespace Torravo.Client.Trader.Views.Home
                     ConfirmOrder confirmOrder = new ConfirmOrder();
                     confirmOrder.Name = symbolName;
                     confirmOrder.Count = count.ToString();
-                    confirmOrder.Price = marketPrice.ToString();
+                    confirmOrder.Price = (stopGainPrice > 0 ? "止盈" + stopGainPrice + " " : "") + (stopLossPrice > 0 ? "止损" + stopLossPrice : "");
                     confirmOrder.BuyOrSell = "平仓" + buyOrSell_str;
                     bool? confirmOrder_DialogResult = confirmOrder.ShowDialog();
                     if (confirmOrder_DialogResult == true)
@@ -3392,11 +3384,7 @@ namespace Torravo.Client.Trader.Views.Home
             var menuObj = e.Source as MenuItem;
             if (menuObj.Tag.ToString() == "Update")
             {
-                this.Dispatcher.Invoke(new Action(() => 
-                {
-                }));
-                
-                
+                ShowVersionCheck();
             }
             else if (menuObj.Tag.ToString() == "UserManual")
             {
@@ -3663,6 +3651,7 @@ namespace Torravo.Client.Trader.Views.Home
                 }
                 else if (activeTab.Header.ToString() == "持仓明细")
                 {
+                    _holdingMode = true;
                     dg_Position.SelectedIndex = -1;
                 }
                 else if (activeTab.Header.ToString() == "委托交易" || activeTab.Header.ToString() == "成交明细" || activeTab.Header.ToString() == "出入金监控")
@@ -3938,9 +3927,12 @@ namespace Torravo.Client.Trader.Views.Home
             ls = PriceList.Instance().GetList(chartSymbol);
             dtable.Rows.Clear();
             var oPriceResult = PriceList.Instance().GetPrice(chartSymbol);
+            if (oPriceResult == null || ls == null || ls.Count == 0)
+            {
+                return;
+            }
             double minValue = oPriceResult.Low;
-            // Takes the last stored point, so an empty list from GetList throws here; a null price
-            // result fails one line earlier. The axis floor is the lower of the day's Low and the
+            // Takes the last stored point. The axis floor is the lower of the day's Low and the
             // latest Sell, e.g. Low 10.50 with last Sell 10.48 gives 10.48.
             var t = ls[ls.Count - 1].Sell;
             if (t < minValue)
@@ -4073,13 +4065,12 @@ namespace Torravo.Client.Trader.Views.Home
         public void UpdatePositionUI(List<AccountPositionResultObjectVO> result)
         {
             // Indices are looked up in this snapshot, taken before the loop. Rows added during the
-            // loop are not in it, so two items with the same AccountId in one batch both get
-            // added.
+            // loop are not in it, so two items with the same Product in one batch both get added.
             var oldResult = _dgPositionDataSource.ToList();
 
             result.ForEach(Item =>
             {
-                int index = oldResult.FindIndex(obj => obj.AccountId == Item.AccountId);
+                int index = oldResult.FindIndex(obj => obj.Product == Item.Product);
                 // The index came from the snapshot, so it is checked against the live collection's
                 // count before it is used to replace a row.
                 if (index >= 0 && _dgPositionDataSource.Count > 0 && index < _dgPositionDataSource.Count)
@@ -4285,7 +4276,7 @@ namespace Torravo.Client.Trader.Views.Home
                         // The handler is detached while the index is set and then called once
                         // directly with null arguments, so it runs exactly once per update.
                         jc_Products.SelectionChanged -= this.OnOpenProductChanged;
-                        jc_Products.SelectedIndex = QuotationList.SelectedIndex;
+                        jc_Products.SelectedValue = _product.StockSymbol;
                         jc_Products.SelectionChanged += this.OnOpenProductChanged;
                         OnOpenProductChanged(null, null);
                     }
@@ -4566,8 +4557,8 @@ namespace Torravo.Client.Trader.Views.Home
                     // For a limit order the limit, take-profit and stop-loss each apply their own
                     // offset through InverseTick at the product's decimal count.
                     restrictPrice = (float)Common.InverseTick(oPrice.Buy, Offset, oPrice.DecimalNum);
-                    stopGainPrice= (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZS, oPrice.DecimalNum);
-                    stopLossPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZY, oPrice.DecimalNum); ;
+                    stopGainPrice= (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZY, oPrice.DecimalNum);
+                    stopLossPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZS, oPrice.DecimalNum); ;
                     pricePrefix = "^";
                     stopGainPrefix = stopLossPrefix = "^";
                     break;
@@ -4578,8 +4569,8 @@ namespace Torravo.Client.Trader.Views.Home
                     restrictPrice = (float)Common.InverseTick(oPrice.Buy,0, oPrice.DecimalNum);
 
                     
-                    stopGainPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZS, oPrice.DecimalNum); ;
-                    stopLossPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZY, oPrice.DecimalNum); ;
+                    stopGainPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZY, oPrice.DecimalNum); ;
+                    stopLossPrice = (float)Common.InverseTick(oPrice.Buy, Offset_OpenImmediateZS, oPrice.DecimalNum); ;
 
                     pricePrefix = "^";
                     stopGainPrefix = stopLossPrefix = "^";
@@ -4747,7 +4738,6 @@ namespace Torravo.Client.Trader.Views.Home
         {
             RefreshOrderBookLists();
             RefreshHoldingBind();
-            RefreshPositions();
             OnInitialDataArrived(slot);
         }
 
