@@ -128,14 +128,17 @@ namespace TraderServer
             }
         }
 
-        /// <summary>Records an announcement and pushes it to the handle_ann subscribers.</summary>
+        /// <summary>
+        /// Records an announcement and pushes it to the handle_ann subscribers, addressed to all
+        /// ("***").
+        /// </summary>
         public void Announce(string text)
         {
             lock (_state)
             {
                 Announcements.Add(new Announcement { Id = Announcements.Count + 1, Text = text, Created = DateTime.Now });
                 foreach (Subscription s in _announcementSubscriptions)
-                    s.Link.Send(Compose("image", new[] { s.Handle }, 25, Escape(text), 13, s.Link.User));
+                    s.Link.Send(Compose("image", new[] { s.Handle }, 25, Escape(text), 13, "***"));
             }
         }
 

@@ -244,7 +244,7 @@ namespace Trader.Tests
         {
             Client c = C;
             StandIn.Server.Announce("休市通知 | 明日休市");
-            StandIn.Eventually(() => c.Announcements.Any(a => a.Announcement.Contains("休市通知")), "pushed");
+            StandIn.Eventually(() => c.Announcements.Any(a => a.Announcement.Contains("休市通知") && a.Subscriber == "***"), "pushed to all");
             ITSService.Instance().QueryAnnouncement(User, DateTime.Today.ToString("yyyy-MM-dd"), DateTime.Today.ToString("yyyy-MM-dd"), "", "");
             StandIn.Eventually(() => c.Loaded.Any(a => a.Body == "休市通知 | 明日休市"), "loaded");
         }
