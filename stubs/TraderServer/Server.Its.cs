@@ -328,12 +328,13 @@ namespace TraderServer
                 Reject(state, order, -70000, -70001, "资金密码错误");
                 return;
             }
-            if (!cashIn && amount > Capital(state)[EKeys.TradeLimit])
+            Dictionary<int, double> capital = Capital(state);
+            if (!cashIn && amount > capital[EKeys.TradeLimit])
             {
                 Reject(state, order, -61003, -61003, "可出金金额不足，不能出金");
                 return;
             }
-            state.Cash.Add(new CashMove { No = order.No, Amount = amount, In = cashIn, Time = DateTime.Now, Before = Capital(state)[EKeys.Balance] });
+            state.Cash.Add(new CashMove { No = order.No, Amount = amount, In = cashIn, Time = DateTime.Now, Before = capital[EKeys.Balance] });
             order.Status = Filled;
             order.FillQty = 1;
             order.TransNo = (_nextTransNo++).ToString();

@@ -34,15 +34,14 @@ namespace Torravo.Client.Common.Base
 
         public event MessageEvent OnMessage;
 
-        private readonly bool _isTcp;
         private readonly object _sendLock = new object();
         private TcpClient _client;
         private NetworkStream _stream;
         private volatile bool _closed;
 
+        /// <summary>Every link is TCP; isTcp is taken as the services pass it.</summary>
         public Connector(bool isTcp)
         {
-            _isTcp = isTcp;
         }
 
         /// <summary>
