@@ -91,7 +91,7 @@ namespace ClientExample
             string symbol = symbols[0];
             SubPriceResultObject quote = PriceList.Instance().GetPrice(symbol);
             OrderBooks books = OrderBooks.Instance();
-            books.PlaceMarketOrder(user, password, login.SessionKey, "PME", symbol, quote.Sell, 2, EBuySell.Buy, EOpenClose.Open, "");
+            books.PlaceMarketOrder(user, password, login.SessionKey, "PME", symbol, quote.Buy, 2, EBuySell.Buy, EOpenClose.Open, "");
             books.PlaceLimitOpenOrder(user, password, login.SessionKey, "PME", symbol, 1, quote.Buy - 50, EBuySell.Buy);
             OrderBookObject limit = Wait(() => books.GetList(OrderBooks.SearchType.LimitOrder).FirstOrDefault(o => o.Status == EOrderStatus.Queue), "queued limit order");
             books.CancelOrder(user, password, new List<string> { limit.OrderNumber });

@@ -202,7 +202,7 @@ namespace TraderServer
                     closed -= o.FillQty - left;
                     if (left == 0)
                         continue;
-                    float current = o.BuySell == 0 ? s.Buy : s.Sell;
+                    float current = o.BuySell == 0 ? s.Sell : s.Buy;
                     rows.Add(new OpenPositionReportObject { Membercode = state.Account.User, MemberName = state.Account.User, OrderNo = o.No.ToString(),
                         ProductCode = o.Symbol, ProductName = s.Name, BS = o.BuySell, BQty = o.BuySell == 0 ? left : 0, SQty = o.BuySell == 1 ? left : 0,
                         OpenPositionPrice = o.FillPrice, HoldPositionPrice = o.FillPrice, CurrentPrice = current,

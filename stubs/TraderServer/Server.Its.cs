@@ -250,10 +250,10 @@ namespace TraderServer
             Push(state, OrderImage(state, order));
         }
 
-        /// <summary>Fills at the current quote: a buy at the sell price, a sell at the buy price.</summary>
+        /// <summary>Fills at the current quote, as the client reads it: a buy at the buy price, a sell at the sell price.</summary>
         private void Fill(AccountState state, Order order, Symbol symbol, Position p)
         {
-            float price = order.BuySell == 0 ? symbol.Sell : symbol.Buy;
+            float price = order.BuySell == 0 ? symbol.Buy : symbol.Sell;
             order.Status = Filled;
             order.FillQty = order.Qty;
             order.FillPrice = price;
@@ -357,8 +357,8 @@ namespace TraderServer
             foreach (Position p in state.Positions.Values)
             {
                 Symbol s = Settings.Symbols.First(x => x.Code == p.Symbol);
-                unreal += (s.Buy - p.LongAvg) * p.Long + (p.ShortAvg - s.Sell) * p.Short;
-                market += s.Buy * p.Long + s.Sell * p.Short;
+                unreal += (s.Sell - p.LongAvg) * p.Long + (p.ShortAvg - s.Buy) * p.Short;
+                market += s.Sell * p.Long + s.Buy * p.Short;
                 margin += (p.LongAvg * p.Long + p.ShortAvg * p.Short) * s.MarginRate;
             }
             foreach (Order o in state.Orders.Where(o => o.Status == Queued && o.OpenClose == 1 && o.Symbol != "CNY"))

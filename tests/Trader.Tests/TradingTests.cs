@@ -100,10 +100,10 @@ namespace Trader.Tests
             StandIn.Eventually(() => PriceList.Instance().GetPrice("CU") != null, "quote image");
             Assert.Equal("铜", PriceList.Instance().GetPrice("CU").NameCN);
 
-            StandIn.Server.SetPrice("CU", 48200, 48230);
-            StandIn.Eventually(() => PriceList.Instance().GetPrice("CU").Sell == 48230, "update");
+            StandIn.Server.SetPrice("CU", 48230, 48200);
+            StandIn.Eventually(() => PriceList.Instance().GetPrice("CU").Sell == 48200, "update");
             SubPriceResultObject cu = PriceList.Instance().GetPrice("CU");
-            Assert.Equal(48200f, cu.Buy);
+            Assert.Equal(48230f, cu.Buy);
             Assert.Equal(SubPriceResultObject.PriceColor.Red, cu.BuyColor);
             Assert.Equal("铜", cu.NameCN);
         }
@@ -125,12 +125,12 @@ namespace Trader.Tests
             Client c = C;
             int before = HoldPosition.Instance().GetPosition("AG") == null ? 0 : HoldPosition.Instance().GetPosition("AG").LongPosition;
             SubPriceResultObject ag = Quote("AG");
-            OrderBooks.Instance().PlaceMarketOrder(User, Password, c.Login.SessionKey, "PME", "AG", ag.Sell, 2, EBuySell.Buy, EOpenClose.Open, "");
+            OrderBooks.Instance().PlaceMarketOrder(User, Password, c.Login.SessionKey, "PME", "AG", ag.Buy, 2, EBuySell.Buy, EOpenClose.Open, "");
             StandIn.Eventually(() => HoldPosition.Instance().GetPosition("AG") != null && HoldPosition.Instance().GetPosition("AG").LongPosition == before + 2, "position");
 
             Server.Order sent = Received.Last();
             OrderBookObject filled = OrderBooks.Instance().GetList(OrderBooks.SearchType.Completed).Single(o => o.OrderNumber == sent.No.ToString());
-            Assert.Equal(ag.Sell, filled.Price);
+            Assert.Equal(ag.Buy, filled.Price);
             Assert.Equal(EDealType.MarketOrder, filled.DealType);
             Assert.StartsWith("Open:", sent.Memo);
             StandIn.Eventually(() => c.Capital.MntMargin > 0, "margin in the capital");
@@ -138,9 +138,21 @@ namespace Trader.Tests
             ReportService.Instance().Connect(string.Format("http://{0}:{1}/report", StandIn.Settings.Host, StandIn.Settings.HttpPort));
             string today = DateTime.Today.ToString("yyyyMMdd");
             TradeListReportObject trades = ReportService.Instance().GetTradeList(User, today, today);
-            Assert.Contains(trades.TradeQuery, t => t.OrderNo == sent.No.ToString() && t.Price == ag.Sell && t.Qty == 2);
+            Assert.Contains(trades.TradeQuery, t => t.OrderNo == sent.No.ToString() && t.Price == ag.Buy && t.Qty == 2);
             OpenPositionListReportObject open = ReportService.Instance().GetOpenPositionList(User, today, today);
             Assert.Contains(open.OpenPositionQuery, r => r.OrderNo == sent.No.ToString());
+
+            // After a move, the client's floating profit (a long at Sell, a short at Buy) is the stand-in's.
+            DDSService.Instance().SubPrice("AG");
+            StandIn.Server.SetPrice("AG", ag.Buy + 88, ag.Buy + 86);
+            StandIn.Eventually(() =>
+            {
+                SubPriceResultObject q = PriceList.Instance().GetPrice("AG");
+                AccountPositionResultObject p = HoldPosition.Instance().GetPosition("AG");
+                return q != null && q.Sell == ag.Buy + 86 && Math.Abs(c.Capital.UnRealPL
+                    - PriceHelper.CalcFloatPL("AG", EBuySell.Buy, p.LongPosition, p.LongAvgPrice, q.Buy, q.Sell)
+                    - PriceHelper.CalcFloatPL("AG", EBuySell.Sell, p.ShortPosition, p.ShortAvgPrice, q.Buy, q.Sell)) < 0.05;
+            }, "the same floating profit");
         }
 
         [Fact]
@@ -152,7 +164,7 @@ namespace Trader.Tests
             SubPriceResultObject ag = Quote("AG");
             // A holding to close against.
             int n = Received.Count;
-            books.PlaceMarketOrder(User, Password, sk, "PME", "AG", ag.Sell, 3, EBuySell.Buy, EOpenClose.Open, "");
+            books.PlaceMarketOrder(User, Password, sk, "PME", "AG", ag.Buy, 3, EBuySell.Buy, EOpenClose.Open, "");
             StandIn.Eventually(() => Received.Count == n + 1 && Received.Last().Status == 3, "holding");
 
             n = Received.Count;
