@@ -137,7 +137,7 @@ namespace Trader.Tests
             Assert.Equal(TraderCommon.FormatToData(6f), longRow.FloatingProfit);
             Assert.Equal("卖出", rows[1].Direction);
             Assert.Equal(2, rows[1].TotalHoldings);
-            Assert.Null(new AccountPositionResultObjectVO().DataProcess(new List<AccountPositionResultObject>()));
+            Assert.Empty(new AccountPositionResultObjectVO().DataProcess(new List<AccountPositionResultObject>()));
 
             SubPriceResultObjectVO quote = new SubPriceResultObjectVO().ObjectTransform(PriceList.Instance().GetPrice("APX"));
             Assert.Equal("甲", quote.NameCN);

@@ -34,13 +34,12 @@ namespace Torravo.Client.Trader.Model
         /// </summary>
         public List<AccountPositionResultObjectVO> DataProcess(List<AccountPositionResultObject> lstModel)
         {
-            // Empty or null input yields null, not an empty list, so callers must handle null.
-            if (lstModel == null || lstModel.Count <= 0)
+            List<AccountPositionResultObjectVO> result = new List<AccountPositionResultObjectVO>();
+            if (lstModel == null)
             {
-                return null;
+                return result;
             }
 
-            List<AccountPositionResultObjectVO> result = new List<AccountPositionResultObjectVO>();
             foreach (AccountPositionResultObject position in lstModel)
             {
                 bool isLong = position.LongPosition > 0;

@@ -4190,8 +4190,8 @@ namespace Torravo.Client.Trader.Views.Home
             this.dg_ClinchDetail.Dispatcher.Invoke(new Action(() =>
             {
                 // Fills are shown sorted ascending by ClinchTime in a new list, so the caller's
-                // list order is left unchanged.
-                var asc = lstResult.OrderBy(item => item.ClinchTime).ToList();
+                // list order is left unchanged; no fills (null) leave the grid empty.
+                var asc = lstResult == null ? null : lstResult.OrderBy(item => item.ClinchTime).ToList();
                 this.dg_ClinchDetail.ItemsSource = asc;
                 this.dg_ClinchDetail.Items.Refresh();
             }));
