@@ -1625,8 +1625,8 @@ namespace Torravo.Client.Trader.Views.Home
                     " 当前价：" + this._selectedAlertItem.Value +
                     " 时间：" + this._selectedAlertItem.UpdateTime +
                     " 条件：" + this._selectedAlertItem.Condition;
-                // Prompt selects the notification: 1 shows a message box on the UI thread, and 2
-                // plays a sound on the calling thread.
+                // Prompt selects the notification: 1 shows a message box on the UI thread, 2
+                // plays a sound on the calling thread, and 3 does both.
                 if (this._selectedAlertItem.Prompt == 1)
                 {
                     this.Dispatcher.Invoke(new Action(delegate {
@@ -1639,7 +1639,10 @@ namespace Torravo.Client.Trader.Views.Home
                 }
                 else if (this._selectedAlertItem.Prompt == 3)
                 {
-                    this.Dispatcher.Invoke(new Action(delegate { }), new object[0]);
+                    this.PlayAlertSound(this._selectedAlertItem);
+                    this.Dispatcher.Invoke(new Action(delegate {
+                        MessageBox.Show(msg, "预警信息");
+                    }), new object[0]);
                 }
             }
         }
@@ -3592,26 +3595,17 @@ namespace Torravo.Client.Trader.Views.Home
         /// <param name="e"></param>
         private void StopWaringClick(object sender, RoutedEventArgs e)
         {
-            List<AlertAccountConfigObject> AccountAlertList = AppInfo.Instance().AppConfig.AccountAlert;
-            List<AlertPriceConfigObject> PriceAlertList = AppInfo.Instance().AppConfig.PriceAlert;
-            // Only the running manager's entries are removed. The saved config lists are left
-            // intact, so Start can restore them.
-            for (int i = 0; i < AccountAlertList.Count; i++)
-            {
-                AlertManage.Instance().RemoveAccountConfig(AccountAlertList[i].SeqId);
-            }
-
-            for (int i = 0; i < PriceAlertList.Count; i++)
-            {
-                AlertManage.Instance().RemovePriceConfig(PriceAlertList[i].SeqId);
-            }
-
             AlertResultObjectVO resultObejct = new AlertResultObjectVO();
             List<AlertResultObjectVO> lstAlertResult = resultObejct.DataProcess();
             for (int i = 0; i < lstAlertResult.Count; i++)
             {
                 lstAlertResult[i].Status = "已停止";
             }
+
+            // Only the running manager's entries go, once the rows (which reload it) are built:
+            // it gets empty lists, and the saved config lists stay whole, so Start can restore them.
+            AlertManage.Instance().SetAccountConfig(new List<AlertAccountConfigObject>());
+            AlertManage.Instance().SetPriceConfig(new List<AlertPriceConfigObject>());
 
             dg_yjgl.Dispatcher.Invoke(new Action(() =>
             {

@@ -207,13 +207,6 @@ namespace Torravo.Client.Trader.Views.Home
                     MessageBox.Show("请选择触发条件！");
                     return;
                 }
-                // The old entry is removed before the duplicate check, so the alert being edited
-                // does not count as its own duplicate.
-                AlertManage.Instance().RemovePriceConfig(SeqId);
-                var oldItem = AppInfo.Instance().AppConfig.PriceAlert.Find(p => p.SeqId == SeqId);
-                // List.Remove with an item that is not in the list returns false, so a new alert
-                // (SeqId 0 with no match) passes through here.
-                AppInfo.Instance().AppConfig.PriceAlert.Remove(oldItem);
                 AlertPriceConfigObject priceConfig = new AlertPriceConfigObject();
                 // The new id is one above every id in use, so it never repeats one.
                 priceConfig.SeqId = NextSeqId();
@@ -236,14 +229,19 @@ namespace Torravo.Client.Trader.Views.Home
                 priceConfig.FrequencySecond = Convert.ToInt32(cb_FrequencySecond.Text);
                 priceConfig.FrequencyTimes = Convert.ToInt32(cb_FrequencyTimes.Text);
                 priceConfig.Memo = labMemo.Content.ToString();
-                // Find returns only the first alert for this symbol, and only that alert's side is
-                // compared against the new one.
-                var item = AppInfo.Instance().AppConfig.PriceAlert.Find(a => a.Symbol == priceConfig.Symbol);
-                if (item != null && item.BuySell == priceConfig.BuySell)
+                // An alert on the same symbol and side refuses the save; the alert being edited
+                // does not count as its own duplicate.
+                var item = AppInfo.Instance().AppConfig.PriceAlert.Find(a => a.Symbol == priceConfig.Symbol && a.BuySell == priceConfig.BuySell && a.SeqId != SeqId);
+                if (item != null)
                 {
                     MessageBox.Show("创建失败：已存在相同产品且相同买卖方向的产品预警，不能重复创建");
                     return;
                 }
+                // The old entry goes only once the checks have passed. List.Remove with an item
+                // that is not in the list returns false, so a new alert (SeqId 0) passes through.
+                AlertManage.Instance().RemovePriceConfig(SeqId);
+                var oldItem = AppInfo.Instance().AppConfig.PriceAlert.Find(p => p.SeqId == SeqId);
+                AppInfo.Instance().AppConfig.PriceAlert.Remove(oldItem);
                 AppInfo.Instance().AppConfig.PriceAlert.Add(priceConfig);
                 AlertManage.Instance().SetPriceConfig(AppInfo.Instance().AppConfig.PriceAlert);
 
@@ -253,10 +251,6 @@ namespace Torravo.Client.Trader.Views.Home
             {  
                 #region
                 
-                AlertManage.Instance().RemoveAccountConfig(SeqId);
-                var accountItem = AppInfo.Instance().AppConfig.AccountAlert.Find(item => item.SeqId == SeqId);
-
-                AppInfo.Instance().AppConfig.AccountAlert.Remove(accountItem);
                 List<AlertAccountConfigObject> addAccount = new List<AlertAccountConfigObject>();
                 AlertAccountConfigObject accountConfig = null;
                 List<Warning> vos = AccountConfig();
@@ -287,8 +281,9 @@ namespace Torravo.Client.Trader.Views.Home
                     accountConfig.FrequencySecond = Convert.ToInt32(cb_FrequencySecond.Text);
                     accountConfig.FrequencyTimes = Convert.ToInt32(cb_FrequencyTimes.Text);
                     accountConfig.Memo = labMemo.Content.ToString();
-                    // Only one risk alert is allowed per Type (1 risk ratio, 2 equity, 3 profit).
-                    var ai = AppInfo.Instance().AppConfig.AccountAlert.Find(item => item.Type == accountConfig.Type);
+                    // Only one risk alert is allowed per Type (1 risk ratio, 2 equity, 3 profit);
+                    // the alert being edited does not count.
+                    var ai = AppInfo.Instance().AppConfig.AccountAlert.Find(item => item.Type == accountConfig.Type && item.SeqId != SeqId);
                     if (ai != null)
                     {
                         MessageBox.Show("创建失败：已存在相同类型的风险预警，不能重复创建");
@@ -297,7 +292,10 @@ namespace Torravo.Client.Trader.Views.Home
                     addAccount.Add(accountConfig);
                 }
                 // New account alerts are added together only after every item passes its checks,
-                // so a refusal never leaves part of a save behind.
+                // so a refusal never leaves part of a save behind; the old entry goes with them.
+                AlertManage.Instance().RemoveAccountConfig(SeqId);
+                var accountItem = AppInfo.Instance().AppConfig.AccountAlert.Find(item => item.SeqId == SeqId);
+                AppInfo.Instance().AppConfig.AccountAlert.Remove(accountItem);
                 AppInfo.Instance().AppConfig.AccountAlert.AddRange(addAccount);
                 
                 AlertManage.Instance().SetAccountConfig(AppInfo.Instance().AppConfig.AccountAlert);
