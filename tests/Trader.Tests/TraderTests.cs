@@ -48,6 +48,15 @@ namespace Trader.Tests
         }
 
         [Fact]
+        public void TheUpdateCheckAnswersEveryTime()
+        {
+            // Each check closes its probe's response, so later checks in one process get a connection.
+            AppInfo.Instance().CurNetwork = new NetworkConfig { UpdateURL = string.Format("http://{0}:{1}/update.xml", StandIn.Settings.Host, StandIn.Settings.HttpPort) };
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(StandIn.Settings.SoftVersion, new UpdateConfigObject().Read().SoftVersion);
+        }
+
+        [Fact]
         public void ErrorHelpersNameKnownCodesAndShowUnknownOnes()
         {
             Assert.Equal("密码过期", SSMErrorHelper.GetMessage(12));

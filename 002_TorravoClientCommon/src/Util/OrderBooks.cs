@@ -753,13 +753,13 @@ namespace Torravo.Client.Common.Util
 			string memo = "Default Cancelled")
 		{
 			// A null or empty list sends nothing. Otherwise one cancel request is sent per order
-			// number.
+			// number, from a copy: the ITS thread refills an order's CancelIds as replies arrive.
 			if(cancelIds == null || cancelIds.Count == 0)
 			{
 				return;
 			}
 
-			foreach (string oldOrderNumber in cancelIds)
+			foreach (string oldOrderNumber in cancelIds.ToArray())
 			{			
 				OrderCancelOrder oOrderCancel = new OrderCancelOrder();
 				oOrderCancel.AccountId = accoundId;

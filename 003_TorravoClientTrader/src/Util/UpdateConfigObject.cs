@@ -80,10 +80,12 @@ namespace Torravo.Client.Trader.Util
             try
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(serverUrl);
-                HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-                if (res.ContentLength != 0)
+                using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
                 {
-                    return true;
+                    if (res.ContentLength != 0)
+                    {
+                        return true;
+                    }
                 }
             }
             catch (Exception ex)

@@ -870,6 +870,7 @@ namespace Torravo.Client.Trader.Views.Home
 			AccountPositionResultObjectVO accountPositionResultObjectVO = dg_Position.SelectedItem as AccountPositionResultObjectVO;
 			if (accountPositionResultObjectVO != null)
 			{
+				symbleCloseChanged = false;
 				BindCloseProducts();
 				pc_Products.SelectedValue = accountPositionResultObjectVO.Product;
 				pc_BuyRadionBtn.IsEnabled = true;
@@ -994,6 +995,8 @@ namespace Torravo.Client.Trader.Views.Home
 			HoldDetailGroupObjectVO holdDetailGroupObjectVO = dg_Holding.SelectedItem as HoldDetailGroupObjectVO;
 			if (holdDetailGroupObjectVO != null)
 			{
+				// The close then applies to this holding: its InternalId is sent.
+				symbleCloseChanged = true;
 				BindCloseProducts();
 				pc_Products.SelectedValue = holdDetailGroupObjectVO.Product;
 				pc_BuyRadionBtn.IsEnabled = true;
@@ -1445,10 +1448,11 @@ namespace Torravo.Client.Trader.Views.Home
             if (bUpdateUI)
             {
                 this.CustomControl.Dispatcher.Invoke(new Action(delegate {
-                    // The items source is reassigned so the panel picks up any changes the dialog
-                    // made to the custom quote collection.
-                    this.CustomControl.ItemsSource = this._listOpenPositionSubPriceResult;
+                    // The panel is emptied and rebuilt from the saved symbols, so the dialog's
+                    // removals and additions show.
+                    this._listOpenPositionSubPriceResult.Clear();
                 }), new object[0]);
+                this.UpdateCustomQuotes();
             }
         }
 
@@ -1485,22 +1489,19 @@ namespace Torravo.Client.Trader.Views.Home
                     seletedListItem = list.Find(u => u.StockSymbol == item);
                     if (seletedListItem != null)
                     {
-                        // The index is computed off the UI thread and then used inside the Invoke.
-                        // It stays valid because the panel collection is only added to here and
-                        // never removed from.
-                        int index = this._listOpenPositionSubPriceResult.ToList<SubPriceResultObjectVO>().FindIndex(i => i.StockSymbol == item);
-                        if (index < 0)
-                        {
-                            this.CustomControl.Dispatcher.Invoke(new Action(delegate {
+                        // The index is looked up on the UI thread, where OnCustomQuoteClick empties
+                        // and rebuilds the panel collection, so it is valid where it is used.
+                        this.CustomControl.Dispatcher.Invoke(new Action(delegate {
+                            int index = this._listOpenPositionSubPriceResult.ToList<SubPriceResultObjectVO>().FindIndex(i => i.StockSymbol == item);
+                            if (index < 0)
+                            {
                                 this._listOpenPositionSubPriceResult.Add(seletedListItem);
-                            }), new object[0]);
-                        }
-                        else
-                        {
-                            this.CustomControl.Dispatcher.Invoke(new Action(delegate {
+                            }
+                            else
+                            {
                                 this._listOpenPositionSubPriceResult[index] = seletedListItem;
-                            }), new object[0]);
-                        }
+                            }
+                        }), new object[0]);
                     }
                 }
             }
@@ -2149,6 +2150,8 @@ namespace Torravo.Client.Trader.Views.Home
             // Refilling the list can drop the current selection, so it is saved here and restored
             // afterwards.
             var selectedValue = pc_Products.SelectedValue;
+            // A product picked by hand closes by symbol, not a chosen holding.
+            symbleCloseChanged = false;
             BindCloseProducts();
             if (selectedValue != null)
             {

@@ -163,7 +163,7 @@ namespace Torravo.Client.Trader.Views.Home
             OrderBookObject others2 = OrderBook.RawOrder;
             switch (others2.DealType)
             {
-            	case EDealType.MarketOrder:
+            	case EDealType.LimitOrder:
                     priceName = "建仓委托价";
                     PriceHelper.CheckOpenLimitPrice(others2.StockSymbol, others2.BuySell, 0, pr.Buy, pr.Sell, out mPriceCondition, out mPriceValue);
 
