@@ -194,7 +194,7 @@ namespace TraderServer
 
         private static double Number(string text)
         {
-            return string.IsNullOrEmpty(text) ? 0 : double.Parse(text);
+            return string.IsNullOrEmpty(text) ? 0 : double.Parse(text, CultureInfo.InvariantCulture);
         }
 
         private static bool IsMarket(Order order)
@@ -444,6 +444,18 @@ namespace TraderServer
                     count++;
                 }
                 return count;
+            }
+        }
+
+        /// <summary>Closes the user's ITS links, as a dropped network would.</summary>
+        public int Drop(string user)
+        {
+            lock (_state)
+            {
+                List<Link> links = _itsLinks.Where(l => l.User == user).ToList();
+                links.ForEach(l => l.Close());
+                _itsLinks.RemoveAll(links.Contains);
+                return links.Count;
             }
         }
     }

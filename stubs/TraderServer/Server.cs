@@ -153,7 +153,7 @@ namespace TraderServer
         {
             var msg = new MessageTO { Command = command, Arguments = arguments == null ? null : arguments.ToList(), Attributes = new Dictionary<int, string>() };
             for (int i = 0; i + 1 < pairs.Length; i += 2)
-                msg.Attributes[(int)pairs[i]] = Convert.ToString(pairs[i + 1], System.Globalization.CultureInfo.CurrentCulture);
+                msg.Attributes[(int)pairs[i]] = Convert.ToString(pairs[i + 1], System.Globalization.CultureInfo.InvariantCulture);
             return MessageComposer.Compose(msg);
         }
 

@@ -30,6 +30,15 @@ namespace Trader.Tests
             Assert.Equal(S.ItsPort, eoms.ITSPort);
             Assert.Equal("127.0.0.1", eoms.DDSIP);
             Assert.Equal("127.0.0.1", InitService.Instance().WanIP);
+
+            // An address server that cannot be reached gives no server list, not a crash.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            result = new TaskCompletionSource<EOMSResultObject>();
+            InitService.Instance().Connect(S.Host, S.CssmPort, S.Host, closedPort, "demo", "demo123", "10.1.1.1");
+            Assert.Null(StandIn.Wait(result));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Torravo.Client.Common;
 using Torravo.Client.Common.Model;
 using Torravo.Client.Common.Util;
@@ -50,6 +52,28 @@ namespace Trader.Tests
             Assert.Equal(5012f, order.Price);
             Assert.Equal("Close:5;", order.Memo);
             Assert.Equal(1048576, order.CombinedTypeBit);
+        }
+
+        [Fact]
+        public void NumbersKeepADotDecimalUnderACommaCulture()
+        {
+            string position = Image("ACCTPOS_demo", EKeys.StockSymbol, "AG", EKeys.Symbol, "AG", EKeys.LongAvgPrice, "5012.5");
+            string quote = Image("7_AG", 0, "AG", 1, "48.25", 2, "48.5");
+            string fee = Image("fee", 402, "12.5", 405, "13.75");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(5012.5f, AccountPositionResultObject.Parse(position).LongAvgPrice);
+                Assert.Equal(48.25f, SubPriceResultObject.Parse(quote).Sell);
+                Assert.Equal(13.75f, CalcFeeResultObject.Parse(fee).TotalFee);
+                Assert.Contains("|3|12.5|", new OrderObject { StockSymbol = "AG", CounterParty = "PME", LimitedPrice = 12.5f }.ToString());
+                Assert.Contains("|3|500.25|", new MoneyVoucherObject { CashAmount = 500.25f }.ToString());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         private static SubPriceResultObject Quote(string symbol, float buy, float sell, string time)
@@ -151,8 +175,19 @@ namespace Trader.Tests
             HoldDetail.Instance().AddOrderBook(Fill("4", EBuySell.Sell, EOpenClose.Close, 2, ""));
             Assert.Equal(3, groups.Single(g => g.InternalId == "A1").HoldQty);
 
+            // A close larger than the holdings seen so far keeps its remainder for the next holding.
+            HoldDetail.Instance().AddOrderBook(Fill("5", EBuySell.Sell, EOpenClose.Close, 7, ""));
+            HoldDetail.Instance().AddOrderBook(Fill("6", EBuySell.Buy, EOpenClose.Open, 6, "Open:A3;"));
+            HoldDetail.Instance().AddOrderBook(Fill("7", EBuySell.Sell, EOpenClose.Close, 1, ""));
+            Assert.Equal(0, groups.Single(g => g.InternalId == "A1").HoldQty);
+            Assert.Equal(1, HoldDetail.Instance().GetGroupList().Single(g => g.InternalId == "A3").HoldQty);
+
             var position = new AccountPositionResultObject { Symbol = "HDX", LongPosition = 3 };
             Assert.True(HoldPosition.Instance().AddPosition(position));
+            // With no limit orders queued, a close is still checked against the holding.
+            OrderBooks.Instance().ClearOrderBooks();
+            Assert.False(PriceHelper.CheckCloseLimitQty("HDX", EBuySell.Sell, 4));
+            Assert.True(PriceHelper.CheckCloseLimitQty("HDX", EBuySell.Sell, 3));
             Assert.False(HoldPosition.Instance().AddPosition(new AccountPositionResultObject { Symbol = "HDX", LongPosition = 1 }));
             Assert.Equal(1, HoldPosition.Instance().GetPosition("HDX").LongPosition);
             HoldPosition.Instance().RemovePosition(position);

@@ -262,6 +262,33 @@ namespace Trader.Tests
         }
 
         [Fact]
+        public void ADroppedITSLinkLogsInAgain()
+        {
+            Client c = C;
+            ServerSettings s = StandIn.Settings;
+            var login = new TaskCompletionSource<LoginResultObject>();
+            SSMService.Instance().OnLoginResult = r => login.TrySetResult(r);
+            SSMService.Instance().Login(s.Host, s.SsmPort, User, Password, "127.0.0.1");
+            LoginResultObject again = StandIn.Wait(login);
+            SSMService.Instance().Disconnect();
+
+            var lost = new TaskCompletionSource<bool>();
+            var up = new TaskCompletionSource<bool>();
+            ITSService its = ITSService.Instance();
+            its.OnLostConnection = l => lost.TrySetResult(true);
+            its.OnConnectionStatus = e => up.TrySetResult(true);
+            Assert.Equal(1, StandIn.Server.Drop(User));
+            StandIn.Wait(lost);
+            its.Login(s.Host, s.ItsPort, again);
+            StandIn.Wait(up);
+            c.Login = again;
+            its.MonitorForceLogout(again.DeviceStateKey);
+            AccountCaptialResultObject before = c.Capital;
+            its.GetAccountCaptial(User);
+            StandIn.Eventually(() => c.Capital != before, "capital over the new link");
+        }
+
+        [Fact]
         public void AKickedSessionIsToldToLogOut()
         {
             Client c = C;

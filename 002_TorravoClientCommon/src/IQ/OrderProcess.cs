@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Torravo.Client.Common.Model;
 using Torravo.Client.Common.Service;
@@ -14,10 +15,10 @@ namespace IQ
     class OrderProcess 
     {
         /// <summary>
-        /// Static so every instance draws from one counter. The increments below are not atomic, so
-        /// two threads building orders at once can get the same group number.
+        /// Static so every instance draws from one counter. It is taken with Interlocked, so two
+        /// threads building orders at once get different group numbers.
         /// </summary>
-        private static volatile int OrderGrpId = 1;
+        private static int OrderGrpId = 1;
         private ManualResetEvent seedIdResult;
         private int seedId = 0;
 
@@ -156,8 +157,7 @@ namespace IQ
                 // Example: account "A1", seed 77, counter 3 gives group "CA177" + "3" = "CA1773".
                 // The number is appended with no separator, so different seed and counter pairs
                 // can produce the same text.
-                groupID = tmpGroupID + OrderGrpId;
-                OrderGrpId++;
+                groupID = tmpGroupID + (Interlocked.Increment(ref OrderGrpId) - 1);
 
                 openOrder.CombinedOrder = true;
                 openOrder.CombinedTypeBit = (int)OrderObject.CombinedType.Combined;
@@ -231,8 +231,7 @@ namespace IQ
             {
                 // Draws a second counter value so this group id differs from the opening group id
                 // built from the same prefix.
-                tmp2GroupID = tmpGroupID + OrderGrpId;
-                OrderGrpId++;
+                tmp2GroupID = tmpGroupID + (Interlocked.Increment(ref OrderGrpId) - 1);
                 CloseStopGain.GroupId = CloseStopGain.GroupId + ";OCO:OCOGroup=" + tmp2GroupID;
                 CloseStopLoss.GroupId = CloseStopLoss.GroupId + ";OCO:OCOGroup=" + tmp2GroupID;
                 CloseStopLoss.CombinedTypeBit = (int)OrderObject.CombinedType.Combined
@@ -316,8 +315,7 @@ namespace IQ
                     seedIdResult.WaitOne(5000);
                 }
                 tmpGroupID = getGroupOID(accId, seedId);
-                tmpOCOGroupID = tmpGroupID + OrderGrpId;
-                OrderGrpId++;
+                tmpOCOGroupID = tmpGroupID + (Interlocked.Increment(ref OrderGrpId) - 1);
                 CloseStopGain.CombinedOrder = true;
                 CloseStopGain.CombinedTypeBit = (int)OrderObject.CombinedType.Combined
                                     +(int)OrderObject.CombinedType.StopGain
@@ -359,17 +357,16 @@ namespace IQ
             string groupId=null;
             string tmpGroupID = null;
 
-            // Unlike the other builders this waits with no timeout, so if the seed reply never
-            // arrives the calling thread blocks forever.
+            // Like the other builders this waits up to 5 seconds; on timeout getGroupOID falls
+            // back to a date-based seed.
             if (seedId == 0)
             {
                 seedIdResult.Reset();
                 ITSService.Instance().GetSeedId();
-                seedIdResult.WaitOne();
+                seedIdResult.WaitOne(5000);
             }
             tmpGroupID = getGroupOID(accId, seedId);                
-            groupId = tmpGroupID+OrderGrpId;
-            OrderGrpId++;
+            groupId = tmpGroupID + (Interlocked.Increment(ref OrderGrpId) - 1);
 
             order1 = new OrderObject();
             order1.AccountId = accId;
@@ -451,14 +448,14 @@ namespace IQ
                 order.GroupId += "ACTMODE=DOWN";
                 order.GroupId += ",EXEPRICE=BID";
             }
-            // Floats are formatted with the current culture, so where the decimal separator is a
-            // comma the "," field separator becomes ambiguous.
-            order.GroupId +=",TRIGGER="+ traceAmount ;
+            // Floats are written with the invariant culture, so a comma decimal cannot merge with
+            // the "," field separator.
+            order.GroupId +=",TRIGGER="+ traceAmount.ToString(CultureInfo.InvariantCulture) ;
             // Tolerance is written only when positive, so zero or a negative value leaves out the
             // TOLER field.
             if (tolerate > 0)
             {
-                order.GroupId += ",TOLER="+tolerate;
+                order.GroupId += ",TOLER="+tolerate.ToString(CultureInfo.InvariantCulture);
             }
             
 

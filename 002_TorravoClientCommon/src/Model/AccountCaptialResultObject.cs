@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Torravo.Client.Common.Model
 {
@@ -81,11 +82,11 @@ namespace Torravo.Client.Common.Model
         }
 
         /// <summary>
-        /// float.Parse uses the current culture, like the sibling parsers.
+        /// float.Parse reads the dot decimal with the invariant culture, like the sibling parsers.
         /// </summary>
         private static float Figure(MessageTO m, int tag)
         {
-            return m.Attributes.ContainsKey(tag) ? float.Parse(m.Attributes[tag]) : 0f;
+            return m.Attributes.ContainsKey(tag) ? float.Parse(m.Attributes[tag], CultureInfo.InvariantCulture) : 0f;
         }
     }
 }

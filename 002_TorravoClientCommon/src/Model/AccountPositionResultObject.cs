@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Torravo.Client.Common.Model
 {
@@ -93,9 +94,8 @@ namespace Torravo.Client.Common.Model
             }
             if (oMessageTO.Attributes.ContainsKey(EKeys.LongAvgPrice))
             {
-                // float.Parse uses the current culture, so the decimal separator the server sends
-                // must match the client locale or parsing fails or misreads the price.
-                oAccountPositionResult.LongAvgPrice = float.Parse(oMessageTO.Attributes[EKeys.LongAvgPrice]);
+                // The server writes a dot decimal, so the price is read with the invariant culture.
+                oAccountPositionResult.LongAvgPrice = float.Parse(oMessageTO.Attributes[EKeys.LongAvgPrice], CultureInfo.InvariantCulture);
             }
             if (oMessageTO.Attributes.ContainsKey(EKeys.ShortPosition))
             {
@@ -103,7 +103,7 @@ namespace Torravo.Client.Common.Model
             }
             if (oMessageTO.Attributes.ContainsKey(EKeys.ShortAvgPrice))
             {
-                oAccountPositionResult.ShortAvgPrice = float.Parse(oMessageTO.Attributes[EKeys.ShortAvgPrice]);
+                oAccountPositionResult.ShortAvgPrice = float.Parse(oMessageTO.Attributes[EKeys.ShortAvgPrice], CultureInfo.InvariantCulture);
             }
             if (oMessageTO.Attributes.ContainsKey(EKeys.TodayOpenLongQty))
             {

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Torravo.Client.Common.Model
 {
     /// <summary>
@@ -52,39 +54,38 @@ namespace Torravo.Client.Common.Model
             CalcFeeResultObject result = new CalcFeeResultObject();
             MessageTO messageTO = MessageParser.Parse(message, 1);
 
-            // float.Parse uses the current culture. On a machine that uses a comma as the decimal
-            // separator, "12.50" can parse to the wrong value or throw. Text that is not a number
-            // throws FormatException.
+            // Fees come with a dot decimal and are read with the invariant culture. Text that is
+            // not a number throws FormatException.
             if (messageTO.Attributes.ContainsKey(100))
             {
-                result.CCASSFee = float.Parse(messageTO.Attributes[100]);
+                result.CCASSFee = float.Parse(messageTO.Attributes[100], CultureInfo.InvariantCulture);
             }
 
             if (messageTO.Attributes.ContainsKey(402))
             {
-                result.Commission = float.Parse(messageTO.Attributes[402]);
+                result.Commission = float.Parse(messageTO.Attributes[402], CultureInfo.InvariantCulture);
             }
 
             if (messageTO.Attributes.ContainsKey(403))
             {
-                result.StampDuty = float.Parse(messageTO.Attributes[403]);
+                result.StampDuty = float.Parse(messageTO.Attributes[403], CultureInfo.InvariantCulture);
             }
 
             if (messageTO.Attributes.ContainsKey(404))
             {
-                result.Levy = float.Parse(messageTO.Attributes[404]);
+                result.Levy = float.Parse(messageTO.Attributes[404], CultureInfo.InvariantCulture);
             }
 
             // TotalFee is read directly from attribute 405, not summed from the other fees, so it
             // can differ from their total.
             if (messageTO.Attributes.ContainsKey(405))
             {
-                result.TotalFee = float.Parse(messageTO.Attributes[405]);
+                result.TotalFee = float.Parse(messageTO.Attributes[405], CultureInfo.InvariantCulture);
             }
 
             if (messageTO.Attributes.ContainsKey(406))
             {
-                result.OrderAmount = float.Parse(messageTO.Attributes[406]);
+                result.OrderAmount = float.Parse(messageTO.Attributes[406], CultureInfo.InvariantCulture);
             }
 
             return result;

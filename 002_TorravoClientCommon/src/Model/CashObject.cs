@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Torravo.Client.Common.Model
@@ -61,8 +62,8 @@ namespace Torravo.Client.Common.Model
             request.Arguments.Add("deposit");
             request.Attributes = new Dictionary<int, string>();
             request.Attributes.Add(0, Currency);
-            // Amount is a float, so its text follows the current culture and float rounding.
-            request.Attributes.Add(3, Amount.ToString());
+            // Amount is a float, so its text follows float rounding; the invariant culture keeps a dot decimal.
+            request.Attributes.Add(3, Amount.ToString(CultureInfo.InvariantCulture));
             request.Attributes.Add(4, "1");
             request.Attributes.Add(10, Account);
             request.Attributes.Add(11, Opt.ToString());

@@ -1,6 +1,7 @@
 namespace Torravo.Client.Common.Model
 {
     using System.Collections.Generic;
+    using System.Globalization;
 
     /// <summary>
     /// Builds a deposit or withdrawal order for the server; ToString returns the composed protocol
@@ -43,9 +44,8 @@ namespace Torravo.Client.Common.Model
             // Dictionary.Add throws on a duplicate key, so each tag may be added only once per
             // message.
             messageTO.Attributes.Add(0, "CNY");
-            // Uses the current culture's float formatting, so the decimal separator follows the
-            // machine's locale.
-            messageTO.Attributes.Add(3, this.CashAmount.ToString());
+            // Written with the invariant culture, so the decimal separator is always a dot.
+            messageTO.Attributes.Add(3, this.CashAmount.ToString(CultureInfo.InvariantCulture));
             messageTO.Attributes.Add(4, "1");
             messageTO.Attributes.Add(10, this.AccountId);
             // For an enum, GetHashCode gives its underlying value, so CashIn sends "1" and CashOut

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -333,12 +334,12 @@ namespace Torravo.Client.Common.Model
 
             if (messageTO.Attributes.ContainsKey(3))
             {
-                orderBookObject.LimitedPrice = float.Parse(messageTO.Attributes[3]);
+                orderBookObject.LimitedPrice = float.Parse(messageTO.Attributes[3], CultureInfo.InvariantCulture);
                 // Tag 3 is read twice, once as float into LimitedPrice and once as double into
                 // CashAmount. The double keeps more digits, so the two fields can differ slightly
                 // for the same text. Both parses throw on text that is not a number, which aborts
                 // the whole Parse.
-                orderBookObject.CashAmount = double.Parse(messageTO.Attributes[3]);
+                orderBookObject.CashAmount = double.Parse(messageTO.Attributes[3], CultureInfo.InvariantCulture);
             }
 
             // The int.Parse calls (Qty, FillQty, ErrorCode, SubmitType, QueueQty, Working,
@@ -432,10 +433,10 @@ namespace Torravo.Client.Common.Model
             // Price comes from tag 42, separately from LimitedPrice (tag 3). An order can carry
             // both.
             if (messageTO.Attributes.ContainsKey(42))
-                orderBookObject.Price = float.Parse(messageTO.Attributes[42]);
+                orderBookObject.Price = float.Parse(messageTO.Attributes[42], CultureInfo.InvariantCulture);
 
             if (messageTO.Attributes.ContainsKey(70))
-                orderBookObject.AccountCredit = float.Parse(messageTO.Attributes[70]);
+                orderBookObject.AccountCredit = float.Parse(messageTO.Attributes[70], CultureInfo.InvariantCulture);
 
             if (messageTO.Attributes.ContainsKey(122))
                 orderBookObject.QueueQty = int.Parse(messageTO.Attributes[122]);

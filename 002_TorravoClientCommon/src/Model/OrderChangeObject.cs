@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -121,9 +122,8 @@ namespace Torravo.Client.Common.Model
             // Attributes.Add throws on a duplicate key, so each tag may be added only once.
             if (this.LimitedPrice.HasValue)
             {
-                // Uses the current culture's format, so a culture with a comma decimal separator
-                // writes 12,5 rather than 12.5.
-                messageTO.Attributes.Add(3, this.LimitedPrice.ToString());
+                // Written with the invariant culture, so 12.5 stays 12.5 whatever the locale.
+                messageTO.Attributes.Add(3, this.LimitedPrice.Value.ToString(CultureInfo.InvariantCulture));
             }
             if (this.Qty.HasValue)
             {

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Torravo.Client.Common.Model
 {
     public class OrderObject
@@ -44,9 +46,8 @@ namespace Torravo.Client.Common.Model
             message.Arguments.Add("add");
             message.Attributes = new System.Collections.Generic.Dictionary<int, string>();
             message.Attributes.Add(0, StockSymbol);
-            // float.ToString uses the current culture, so a comma decimal separator can appear
-            // under some locales.
-            message.Attributes.Add(3, LimitedPrice.ToString());
+            // Prices are written with the invariant culture, so the decimal separator is always a dot.
+            message.Attributes.Add(3, LimitedPrice.ToString(CultureInfo.InvariantCulture));
             message.Attributes.Add(4, Qty.ToString());
             message.Attributes.Add(10, AccountId);
             // GetHashCode on an enum returns its underlying integer, so the numeric enum value is
@@ -57,11 +58,11 @@ namespace Torravo.Client.Common.Model
             // attribute entirely.
             if (Price > 0)
             {
-                message.Attributes.Add(41, Price.ToString());
+                message.Attributes.Add(41, Price.ToString(CultureInfo.InvariantCulture));
             }
             if (AvgPrice > 0)
             {
-                message.Attributes.Add(42, AvgPrice.ToString());
+                message.Attributes.Add(42, AvgPrice.ToString(CultureInfo.InvariantCulture));
             }
             if (!string.IsNullOrEmpty(Memo))
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Torravo.Client.Common.Model
@@ -490,11 +491,11 @@ namespace Torravo.Client.Common.Model
             // encoded is left to the composer.
             messageTO.Attributes = new Dictionary<int, string>();
             messageTO.Attributes.Add(0, this.StockSymbol);
-            // float.ToString() uses the current thread culture, so in a culture with a comma
-            // decimal separator 12.5 is written as "12,5". Float precision also limits the price:
+            // Written with the invariant culture, so 12.5 is "12.5" whatever the locale. Float
+            // precision limits the price:
             // 10.1f is stored as about 10.1000004, although the default short format still prints
             // "10.1".
-            messageTO.Attributes.Add(3, this.LimitedPrice.ToString());
+            messageTO.Attributes.Add(3, this.LimitedPrice.ToString(CultureInfo.InvariantCulture));
             // Qty and OrderType are sent as plain integer text; 0 is sent as "0" rather than
             // omitted.
             messageTO.Attributes.Add(4, this.Qty.ToString());

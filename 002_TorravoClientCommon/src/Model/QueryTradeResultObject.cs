@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Torravo.Client.Common.Util;
 
 namespace Torravo.Client.Common.Model
@@ -21,7 +22,7 @@ namespace Torravo.Client.Common.Model
         public String CompletedTime { get; set; }
 
         /// <summary>
-        /// Returns null for a null or empty message. Numeric attributes are parsed with the current
+        /// Returns null for a null or empty message. Numeric attributes are parsed with the invariant
         /// culture and throw on malformed text, so one bad field fails the whole row.
         /// </summary>
         public static QueryTradeResultObject Parse(String message)
@@ -39,9 +40,7 @@ namespace Torravo.Client.Common.Model
 
             if (_message.Attributes.ContainsKey(3))
             {
-                // float.Parse follows the current culture, so "12.5" may fail or misread where a
-                // comma is the decimal separator.
-                result.PriceCompleted = float.Parse(_message.Attributes[3]);
+                result.PriceCompleted = float.Parse(_message.Attributes[3], CultureInfo.InvariantCulture);
             }
 
             if (_message.Attributes.ContainsKey(4))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Torravo.Client.Common.Base;
 
@@ -154,8 +155,8 @@ namespace Torravo.Client.Common.Model {
 
         /// <summary>
         /// Copies only the fields whose numeric keys are present onto obj and returns the same
-        /// instance, so an update keeps every cached value it does not mention. float.Parse and
-        /// int.Parse use the current culture and throw on malformed text.
+        /// instance, so an update keeps every cached value it does not mention. Prices are read
+        /// with the invariant culture (a dot decimal); float.Parse and int.Parse throw on malformed text.
         /// </summary>
         private static SubPriceResultObject ParseDelta(SubPriceResultObject obj, MessageTO message)
 		{
@@ -186,22 +187,22 @@ namespace Torravo.Client.Common.Model {
 
             if (message.Attributes.ContainsKey(1))
             {
-                obj.Sell = float.Parse(message.Attributes[1]);
+                obj.Sell = float.Parse(message.Attributes[1], CultureInfo.InvariantCulture);
             }
 
             if (message.Attributes.ContainsKey(2))
             {
-                obj.Buy = float.Parse(message.Attributes[2]);
+                obj.Buy = float.Parse(message.Attributes[2], CultureInfo.InvariantCulture);
             }
 
             if (message.Attributes.ContainsKey(37))
 			{
-				obj.High = float.Parse(message.Attributes[37]);
+				obj.High = float.Parse(message.Attributes[37], CultureInfo.InvariantCulture);
 			}
 
 			if (message.Attributes.ContainsKey(32))
 			{
-				obj.Low = float.Parse(message.Attributes[32]);
+				obj.Low = float.Parse(message.Attributes[32], CultureInfo.InvariantCulture);
 			}
 
             if (message.Attributes.ContainsKey(504))
@@ -221,21 +222,21 @@ namespace Torravo.Client.Common.Model {
 
 		    if (message.Attributes.ContainsKey(3307))
 		    {
-		        obj.MinPriceSpread = float.Parse(message.Attributes[3307]);
+		        obj.MinPriceSpread = float.Parse(message.Attributes[3307], CultureInfo.InvariantCulture);
 		    }
 		    if (message.Attributes.ContainsKey(3308))
 		    {
-		        obj.PriceSpread = float.Parse(message.Attributes[3308]);
+		        obj.PriceSpread = float.Parse(message.Attributes[3308], CultureInfo.InvariantCulture);
 		    }
 
 		    if (message.Attributes.ContainsKey(31))
 			{
-				obj.ClosePrice = float.Parse(message.Attributes[31]);
+				obj.ClosePrice = float.Parse(message.Attributes[31], CultureInfo.InvariantCulture);
 			}
 
             if (message.Attributes.ContainsKey(3301))
             {
-                obj.MarginRate = float.Parse(message.Attributes[3301]);
+                obj.MarginRate = float.Parse(message.Attributes[3301], CultureInfo.InvariantCulture);
             }
 
 			// DecimalNum is set only alongside a known unit code; any other code leaves both Unit
@@ -267,7 +268,7 @@ namespace Torravo.Client.Common.Model {
 
 		    if (message.Attributes.ContainsKey(3306))
 		    {
-		        obj.DelayRate = float.Parse(message.Attributes[3306]);
+		        obj.DelayRate = float.Parse(message.Attributes[3306], CultureInfo.InvariantCulture);
 		    }
 
 

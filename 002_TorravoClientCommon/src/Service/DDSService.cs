@@ -200,8 +200,13 @@ namespace Torravo.Client.Common.Service
                 return;
             }
 
-            // Each login builds a new Connector. Handlers stay on the old one, which is not
-            // disconnected here.
+            // Each login builds a new Connector. An earlier one, still retrying or dropped, is
+            // detached and disconnected first.
+            if (this.m_oConnector != null)
+            {
+                this.m_oConnector.OnMessage -= new Connector.MessageEvent(this.OnConnectorMessage);
+                this.m_oConnector.Disconnect();
+            }
             this.m_oConnector = new Connector(true);
             this.m_oConnector.OnMessage += new Connector.MessageEvent(this.OnConnectorMessage);
 
@@ -444,9 +449,9 @@ namespace Torravo.Client.Common.Service
                             }
 
                             // Single-price handles are m_PricePrefix plus the symbol, and list
-                            // groups carry the same prefix. If m_PricePrefix is null because
-                            // SubPriceList was never called, StartsWith throws.
-                            if (text.StartsWith(this.m_PricePrefix))
+                            // groups carry the same prefix. Until SubPriceList has set a prefix no
+                            // reply is a price, so an announcement still reaches its check below.
+                            if (this.m_PricePrefix != null && text.StartsWith(this.m_PricePrefix))
                             {
                                 SubPriceResultObject orginSubPriceResult = SubPriceResultObject.Parse(n);
                                 // Without the configured symbols no quote is delivered at all, not
@@ -525,7 +530,7 @@ namespace Torravo.Client.Common.Service
                 case "update":
                     {
                         text = MessageParser.ParseFirstArgument(n);
-                        if (text.StartsWith(this.m_PricePrefix))
+                        if (this.m_PricePrefix != null && text.StartsWith(this.m_PricePrefix))
                         {
                             SubPriceResultObject orginSubPriceResult = SubPriceResultObject.Parse(n);
                             if (Symbols == null)
@@ -617,6 +622,8 @@ namespace Torravo.Client.Common.Service
 
                 case ConnectorEvent.Failed:
                     {
+                        // The link is gone: a later Login connects again, and the heartbeat ends.
+                        this.m_Connected = false;
                         if (this.OnLostConnection != null)
                         {
                             oLostConnectionObject = new LostConnectionObject();

@@ -48,11 +48,17 @@ namespace Torravo.Client.Common.Service
 		public void Login(string ip, int port, LoginResultObject oUser, int retryTimes = 0, int retryInterval = 60)
 		{
 			// _isConnected is set only when the connector reports Connected, so a second Login
-			// made before that event does not return here and starts another connect.
+			// made before that event starts another connect; the earlier connector is detached and
+			// disconnected first.
 			if (_isConnected)
 			{
 				_log.DebugFormat("Already connected to {0}:{1}", ip, port);
 				return;
+			}
+			if (_connector != null)
+			{
+				_connector.OnMessage -= new Connector.MessageEvent(ProcConnectorMessage);
+				_connector.Disconnect();
 			}
 			_connector = new Connector(true);
             _connector.OnMessage += new Connector.MessageEvent(ProcConnectorMessage);
@@ -595,6 +601,8 @@ namespace Torravo.Client.Common.Service
 					break;
 
 				case ConnectorEvent.Failed:
+					// The link dropped: a later Login connects again.
+					_isConnected = false;
 					if (null != OnLostConnection)
 					{
                         oLostConnection = new LostConnectionObject();
@@ -612,9 +620,9 @@ namespace Torravo.Client.Common.Service
 				case ConnectorEvent.Connecting:
 					break;
 
-				// A disconnect from the connector does not clear _isConnected here, and no event
-				// is raised.
+				// Disconnected comes only from Disconnect, so it clears the flag and raises no event.
 				case ConnectorEvent.Disconnected:
+					_isConnected = false;
                     break;
 
                 case ConnectorEvent.Error:

@@ -2,6 +2,7 @@ using Torravo.Client.Common.Model;
 using log4net;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using System.Threading;
 using System.Net.Sockets;
@@ -326,32 +327,54 @@ namespace Torravo.Client.Common.Service
         }
 
         /// <summary>
-        /// Synchronous exchange on a separate connection. One Read is taken as the whole reply, so
-        /// a reply longer than 4096 bytes, or one split across packets, arrives cut short.
+        /// Synchronous exchange on a separate connection. Reads are joined until the reply ends in
+        /// CRLF or the server closes. When the server cannot be reached, or closes before a whole
+        /// reply, OnEOMSResult gets null, as for an "error" reply.
         /// </summary>
         private void RequestEOMS(string n)
         {
             EOMSObject eOMSObject = new EOMSObject();
             eOMSObject.InstanceId = n;
             TcpClient tcpClient = new TcpClient();
-            InitService.log.InfoFormat("CDDS Connect to {0}:{1}", this.serverInfo.GetIpCDDS(), this.serverInfo.GetPortCDDS());
-            tcpClient.Connect(this.serverInfo.GetIpCDDS(), this.serverInfo.GetPortCDDS());
-            NetworkStream stream = tcpClient.GetStream();
-            string text = eOMSObject.ToString() + "\r\n";
-            InitService.log.Info("CDDS Sent: " + text);
-            byte[] bytes = Encoding.ASCII.GetBytes(text);
-            stream.Write(bytes, 0, bytes.Length);
-            byte[] array = new byte[4096];
-            int num = stream.Read(array, 0, array.Length);
-            byte[] array2 = new byte[num];
-            Array.Copy(array, 0, array2, 0, num);
-            string @string = Encoding.ASCII.GetString(array2);
-            // Drops the last two bytes, the CRLF terminator; a reply shorter than two bytes throws
-            // here.
-            string text2 = @string.Remove(array2.Length - 2);
-            InitService.log.Info("CDDS Recv: " + text2);
-            stream.Close();
-            tcpClient.Close();
+            string text2;
+            try
+            {
+                InitService.log.InfoFormat("CDDS Connect to {0}:{1}", this.serverInfo.GetIpCDDS(), this.serverInfo.GetPortCDDS());
+                tcpClient.Connect(this.serverInfo.GetIpCDDS(), this.serverInfo.GetPortCDDS());
+                NetworkStream stream = tcpClient.GetStream();
+                string text = eOMSObject.ToString() + "\r\n";
+                InitService.log.Info("CDDS Sent: " + text);
+                byte[] bytes = Encoding.ASCII.GetBytes(text);
+                stream.Write(bytes, 0, bytes.Length);
+                byte[] array = new byte[4096];
+                MemoryStream received = new MemoryStream();
+                int num;
+                while ((num = stream.Read(array, 0, array.Length)) > 0)
+                {
+                    received.Write(array, 0, num);
+                    if (received.Length >= 2 && received.GetBuffer()[received.Length - 2] == '\r' && received.GetBuffer()[received.Length - 1] == '\n')
+                    {
+                        break;
+                    }
+                }
+                byte[] array2 = received.ToArray();
+                string @string = Encoding.ASCII.GetString(array2);
+                // Drops the last two bytes, the CRLF terminator; a reply shorter than two bytes throws
+                // here and counts as an error.
+                text2 = @string.Remove(array2.Length - 2);
+                InitService.log.Info("CDDS Recv: " + text2);
+                stream.Close();
+            }
+            catch (Exception ex)
+            {
+                InitService.log.Error("CDDS: " + ex.Message);
+                // Taken below as an "error" reply.
+                text2 = "error|";
+            }
+            finally
+            {
+                tcpClient.Close();
+            }
             string text3 = MessageParser.ParseCommand(text2);
             string text4 = text3;
             // An "image" reply is parsed into settings, "error" yields a null result, and any

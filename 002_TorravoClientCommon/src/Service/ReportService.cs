@@ -66,11 +66,13 @@ namespace Torravo.Client.Common.Service
 
         private T ResolveResponse<T>(string url)
         {
-            WebClient wc = new WebClient();
-            wc.Headers.Add("Content-Type", "charset=UTF-8");
+            string json;
+            using (WebClient wc = new WebClient())
+            {
+                wc.Headers.Add("Content-Type", "charset=UTF-8");
 
-            string json = wc.DownloadString(url);
-            wc.Dispose();
+                json = wc.DownloadString(url);
+            }
 
             if (string.IsNullOrEmpty(json))
             {

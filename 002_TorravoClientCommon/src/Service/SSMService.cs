@@ -102,7 +102,13 @@ namespace Torravo.Client.Common.Service
             }
 
             // A new connector is created on every call, so its OnMessage subscription is made once
-            // per connector and the handler is not attached twice to the same instance.
+            // per connector and the handler is not attached twice to the same instance. The
+            // earlier connector, still retrying or dropped, is detached and disconnected first.
+            if (m_oConnector != null)
+            {
+                m_oConnector.OnMessage -= Connector_OnMessage;
+                m_oConnector.Disconnect();
+            }
             m_oConnector = new Connector(isTcp: true);
             m_oConnector.OnMessage += Connector_OnMessage;
 
@@ -235,9 +241,13 @@ namespace Torravo.Client.Common.Service
                     ProccessMessage(e.Message);
                     break;
 
+                case ConnectorEvent.Failed:
+                    // The link dropped: a later Login connects again.
+                    m_bConnectedSSM = false;
+                    break;
+
                 case ConnectorEvent.Error:
-                    // Error is reported as RetryOver; m_bConnectedSSM is not cleared here, so only
-                    // Disconnect resets it.
+                    // Error is reported as RetryOver; the flag was never set, as no link came up.
                     var oLostConnectionObject = new LostConnectionObject();
                     oLostConnectionObject.Server = "SSM";
                     oLostConnectionObject.LostReason = LostConnectionObject.Reason.RetryOver;

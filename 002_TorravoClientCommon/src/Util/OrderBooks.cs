@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Torravo.Client.Common.Model;
 using Torravo.Client.Common.Service;
@@ -52,59 +53,61 @@ namespace Torravo.Client.Common.Util
 				return;
 			}
 
-			DetermineDealType(oOrgOrder);		
-			DetermineOrderId(oOrgOrder);
-
-			
-			OrderBookObject oDes = null;		
-
-			if (m_dicOrders.ContainsKey(oOrgOrder.OrderId))
-			{				
-				oDes = m_dicOrders[oOrgOrder.OrderId];
-
-			} else {
-
-				oDes = oOrgOrder;
-				// 99 is a "still unknown" count for the group. It can never equal the number of
-				// legs seen, so HandleStopGainLossOrder2 waits until HandleStopGainLossOrder sets
-				// the real counts.
-				oDes.OpenNeedOrder = 99;
-				oDes.CloseNeedOrders = 99;
-
-			}
-			
-			switch (oOrgOrder.DealType)
+			lock (mLock)
 			{
-				case EDealType.MarketOrder: 
-					HandleMarkOrder(oDes, oOrgOrder);
-					break;
-				case EDealType.LimitOrder:				
-					HandleLimitOrder(oDes, oOrgOrder);
-					break;
-				case EDealType.TraceOrder:
-					HandleTraceOrder(oDes, oOrgOrder);					
-					break;
-				case EDealType.StopGainOrder:					
-					HandleStopGainOrder(oDes, oOrgOrder);
-					break;
-				case EDealType.StopLossOrder:					
-					HandleStopLossOrder(oDes, oOrgOrder);
-					break;
-				case EDealType.StopGainLossOrder:
-					if (oDes == oOrgOrder)
-					{
-						// A group's entry must be a separate object from the incoming leg. The leg
-						// itself is stored in OpenOrder or CloseOrders, and merging into it would
-						// overwrite that leg.
-						oDes = (OrderBookObject)oOrgOrder.Clone();
-					}
-					HandleStopGainLossOrder2(oDes, oOrgOrder);
-					break;
-			}
+				DetermineDealType(oOrgOrder);		
+				DetermineOrderId(oOrgOrder);
 
-			// Writes back under the possibly cloned object. AddOrderBook runs without mLock, while
-			// GetList locks it.
-			m_dicOrders[oDes.OrderId] = oDes;
+			
+				OrderBookObject oDes = null;		
+
+				if (m_dicOrders.ContainsKey(oOrgOrder.OrderId))
+				{				
+					oDes = m_dicOrders[oOrgOrder.OrderId];
+
+				} else {
+
+					oDes = oOrgOrder;
+					// 99 is a "still unknown" count for the group. It can never equal the number of
+					// legs seen, so HandleStopGainLossOrder2 waits until HandleStopGainLossOrder sets
+					// the real counts.
+					oDes.OpenNeedOrder = 99;
+					oDes.CloseNeedOrders = 99;
+
+				}
+			
+				switch (oOrgOrder.DealType)
+				{
+					case EDealType.MarketOrder: 
+						HandleMarkOrder(oDes, oOrgOrder);
+						break;
+					case EDealType.LimitOrder:				
+						HandleLimitOrder(oDes, oOrgOrder);
+						break;
+					case EDealType.TraceOrder:
+						HandleTraceOrder(oDes, oOrgOrder);					
+						break;
+					case EDealType.StopGainOrder:					
+						HandleStopGainOrder(oDes, oOrgOrder);
+						break;
+					case EDealType.StopLossOrder:					
+						HandleStopLossOrder(oDes, oOrgOrder);
+						break;
+					case EDealType.StopGainLossOrder:
+						if (oDes == oOrgOrder)
+						{
+							// A group's entry must be a separate object from the incoming leg. The leg
+							// itself is stored in OpenOrder or CloseOrders, and merging into it would
+							// overwrite that leg.
+							oDes = (OrderBookObject)oOrgOrder.Clone();
+						}
+						HandleStopGainLossOrder2(oDes, oOrgOrder);
+						break;
+				}
+
+				// Writes back under the possibly cloned object, under mLock like GetList.
+				m_dicOrders[oDes.OrderId] = oDes;
+			}
 		}
 
 		private void DetermineDealType(OrderBookObject n)
@@ -224,11 +227,11 @@ namespace Torravo.Client.Common.Util
 					{
 						if (s.StartsWith("TRIGGER="))
 						{
-							oDes.DelegatePrice = float.Parse(s.Substring("TRIGGER=".Length));
+							oDes.DelegatePrice = float.Parse(s.Substring("TRIGGER=".Length), CultureInfo.InvariantCulture);
 						}
 						else if (s.StartsWith("TOLER="))
 						{
-							oDes.MaxDeltaPrice = float.Parse(s.Substring("TOLER=".Length));
+							oDes.MaxDeltaPrice = float.Parse(s.Substring("TOLER=".Length), CultureInfo.InvariantCulture);
 						}
 					}
 				}
@@ -519,15 +522,21 @@ namespace Torravo.Client.Common.Util
 
 		public void RemoveOrderBook(string orderNumber)
 		{
-			if (m_dicOrders.ContainsKey(orderNumber))
+			lock (mLock)
 			{
-				m_dicOrders.Remove(orderNumber);
+				if (m_dicOrders.ContainsKey(orderNumber))
+				{
+					m_dicOrders.Remove(orderNumber);
+				}
 			}
 		}
 
 		public void ClearOrderBooks()
 		{
-			m_dicOrders.Clear();
+			lock (mLock)
+			{
+				m_dicOrders.Clear();
+			}
 		}
 
 		/// <summary>
@@ -608,15 +617,18 @@ namespace Torravo.Client.Common.Util
 				holdQty = position.LongPosition;
 			}
 
-			foreach (KeyValuePair<string, OrderBookObject> kv in m_dicOrders)
+			lock (mLock)
 			{
-				OrderBookObject o = kv.Value;
-				if (o.Status == EOrderStatus.Queue
-					&& o.StockSymbol == symbol
-					&& o.BuySell == buySell
-					&& o.OpenClose == openClose)
+				foreach (KeyValuePair<string, OrderBookObject> kv in m_dicOrders)
 				{
-					queueQty += o.Qty;
+					OrderBookObject o = kv.Value;
+					if (o.Status == EOrderStatus.Queue
+						&& o.StockSymbol == symbol
+						&& o.BuySell == buySell
+						&& o.OpenClose == openClose)
+					{
+						queueQty += o.Qty;
+					}
 				}
 			}
 
@@ -657,15 +669,18 @@ namespace Torravo.Client.Common.Util
 
 			//一种情况是市价平仓，此时有止盈止损单，导致不能平仓
 			List<OrderBookObject> lstOrderObject = new List<OrderBookObject>();
-			foreach (KeyValuePair<string, OrderBookObject> kv in m_dicOrders)
+			lock (mLock)
 			{
-				OrderBookObject o = kv.Value;
-				if (o.Status == EOrderStatus.Queue
-					&& o.StockSymbol == symbol
-					&& o.BuySell == buySell
-					&& o.OpenClose == openClose)
+				foreach (KeyValuePair<string, OrderBookObject> kv in m_dicOrders)
 				{
-					lstOrderObject.Add(o);
+					OrderBookObject o = kv.Value;
+					if (o.Status == EOrderStatus.Queue
+						&& o.StockSymbol == symbol
+						&& o.BuySell == buySell
+						&& o.OpenClose == openClose)
+					{
+						lstOrderObject.Add(o);
+					}
 				}
 			}
 

@@ -45,8 +45,8 @@ namespace Torravo.Client.Common.Util
             }
 
             PriceEntry unit = null;
-            // Only the lookup is locked; the entry is then changed outside the lock, so two
-            // threads updating one symbol can interleave.
+            // The lookup, the change of the entry and its write-back all hold the lock, so two
+            // threads updating one symbol cannot interleave.
             lock (_lock)
             {
                 if (_dictList.ContainsKey(oPrice.StockSymbol))
@@ -57,106 +57,106 @@ namespace Torravo.Client.Common.Util
                 {
                     unit = new PriceEntry();
                 }
-            }
 
-            // A quote counts as unchanged only when time, buy and sell all match the stored ones.
-            // An unchanged quote leaves the history, colours and stored entry untouched, and only
-            // the flag is set.
-            if (oPrice.UpdateTime == unit.UpdateTime && unit.Current != null &&
-                    (oPrice.Buy == unit.Current.Buy && oPrice.Sell == unit.Current.Sell))
-            {
-                oPrice.IsUpdateTimeChanged = false;
-            }
-            else
-            {
-                oPrice.IsUpdateTimeChanged = true;
-            }
-
-            if (oPrice.IsUpdateTimeChanged)
-            {
-                // Change is measured from the mid price. Example: buy 10.2, sell 10.4, close 10.0
-                // gives change 0.3 and rate 0.03.
-                oPrice.ChangeNum = (oPrice.Buy + oPrice.Sell) / 2 - oPrice.ClosePrice;
-                // With a close of zero the rate keeps whatever value the incoming object already
-                // had.
-                if (oPrice.ClosePrice != 0)
+                // A quote counts as unchanged only when time, buy and sell all match the stored ones.
+                // An unchanged quote leaves the history, colours and stored entry untouched, and only
+                // the flag is set.
+                if (oPrice.UpdateTime == unit.UpdateTime && unit.Current != null &&
+                        (oPrice.Buy == unit.Current.Buy && oPrice.Sell == unit.Current.Sell))
                 {
-                    oPrice.ChangeRate = oPrice.ChangeNum / oPrice.ClosePrice;
-                }
-
-                // The first quote for a symbol has nothing to compare with, so both sides start
-                // red.
-                if (unit.Instance == null)
-                {
-                    oPrice.BuyColor = SubPriceResultObject.PriceColor.Red;
-                    oPrice.SellColor = SubPriceResultObject.PriceColor.Red;
-                    oPrice.IsUpdateTimeChanged = true;
+                    oPrice.IsUpdateTimeChanged = false;
                 }
                 else
                 {
-                    if (oPrice.Buy > unit.Current.Buy)
+                    oPrice.IsUpdateTimeChanged = true;
+                }
+
+                if (oPrice.IsUpdateTimeChanged)
+                {
+                    // Change is measured from the mid price. Example: buy 10.2, sell 10.4, close 10.0
+                    // gives change 0.3 and rate 0.03.
+                    oPrice.ChangeNum = (oPrice.Buy + oPrice.Sell) / 2 - oPrice.ClosePrice;
+                    // With a close of zero the rate keeps whatever value the incoming object already
+                    // had.
+                    if (oPrice.ClosePrice != 0)
+                    {
+                        oPrice.ChangeRate = oPrice.ChangeNum / oPrice.ClosePrice;
+                    }
+
+                    // The first quote for a symbol has nothing to compare with, so both sides start
+                    // red.
+                    if (unit.Instance == null)
                     {
                         oPrice.BuyColor = SubPriceResultObject.PriceColor.Red;
-                    }
-                    else if (oPrice.Buy < unit.Current.Buy)
-                    {
-                        oPrice.BuyColor = SubPriceResultObject.PriceColor.Green;
-                    }
-                    else
-                    {
-                        // An equal price keeps the previous colour instead of resetting it, so the
-                        // last direction of movement stays visible.
-                        oPrice.BuyColor = unit.BuyColor;
-                    }
-
-                    if (oPrice.Sell > unit.Current.Sell)
-                    {
                         oPrice.SellColor = SubPriceResultObject.PriceColor.Red;
-                    }
-                    else if (oPrice.Sell < unit.Current.Sell)
-                    {
-                        oPrice.SellColor = SubPriceResultObject.PriceColor.Green;
+                        oPrice.IsUpdateTimeChanged = true;
                     }
                     else
                     {
-                        oPrice.SellColor = unit.SellColor;
+                        if (oPrice.Buy > unit.Current.Buy)
+                        {
+                            oPrice.BuyColor = SubPriceResultObject.PriceColor.Red;
+                        }
+                        else if (oPrice.Buy < unit.Current.Buy)
+                        {
+                            oPrice.BuyColor = SubPriceResultObject.PriceColor.Green;
+                        }
+                        else
+                        {
+                            // An equal price keeps the previous colour instead of resetting it, so the
+                            // last direction of movement stays visible.
+                            oPrice.BuyColor = unit.BuyColor;
+                        }
+
+                        if (oPrice.Sell > unit.Current.Sell)
+                        {
+                            oPrice.SellColor = SubPriceResultObject.PriceColor.Red;
+                        }
+                        else if (oPrice.Sell < unit.Current.Sell)
+                        {
+                            oPrice.SellColor = SubPriceResultObject.PriceColor.Green;
+                        }
+                        else
+                        {
+                            oPrice.SellColor = unit.SellColor;
+                        }
                     }
-                }
 
-                unit.Instance = oPrice;
+                    unit.Instance = oPrice;
 
-                if (unit.Current == null)
-                {
-                    unit.Current = new PriceUnit();
-                }
-                unit.Current.Buy = oPrice.Buy;
-                unit.Current.Sell = oPrice.Sell;
-                unit.BuyColor = oPrice.BuyColor;
-                unit.SellColor = oPrice.SellColor;
-                unit.UpdateTime = oPrice.UpdateTime;
+                    if (unit.Current == null)
+                    {
+                        unit.Current = new PriceUnit();
+                    }
+                    unit.Current.Buy = oPrice.Buy;
+                    unit.Current.Sell = oPrice.Sell;
+                    unit.BuyColor = oPrice.BuyColor;
+                    unit.SellColor = oPrice.SellColor;
+                    unit.UpdateTime = oPrice.UpdateTime;
 
-                if (unit.ListPrice == null)
-                {
-                    unit.ListPrice = new List<PriceUnit>();
-                }
+                    if (unit.ListPrice == null)
+                    {
+                        unit.ListPrice = new List<PriceUnit>();
+                    }
 
-                PriceUnit elem = new PriceUnit();
-                elem.Buy = oPrice.Buy;
-                elem.Sell = oPrice.Sell;
-                elem.Middle = (oPrice.Buy + oPrice.Sell) / 2;
-                elem.Time = DateTime.Now;
-                unit.ListPrice.Add(elem);
-                // Caps the history at 200 points by dropping the oldest, so memory per symbol
-                // stays bounded.
-                if (unit.ListPrice.Count > 200)
-                {
-                    unit.ListPrice.RemoveAt(0);
-                }
+                    PriceUnit elem = new PriceUnit();
+                    elem.Buy = oPrice.Buy;
+                    elem.Sell = oPrice.Sell;
+                    elem.Middle = (oPrice.Buy + oPrice.Sell) / 2;
+                    elem.Time = DateTime.Now;
+                    unit.ListPrice.Add(elem);
+                    // Caps the history at 200 points by dropping the oldest, so memory per symbol
+                    // stays bounded.
+                    if (unit.ListPrice.Count > 200)
+                    {
+                        unit.ListPrice.RemoveAt(0);
+                    }
 
-                // A new entry becomes visible to readers only here, once it is fully filled.
-                lock (_lock)
-                {
-                    _dictList[oPrice.StockSymbol] = unit;
+                    // A new entry becomes visible to readers only here, once it is fully filled.
+                    lock (_lock)
+                    {
+                        _dictList[oPrice.StockSymbol] = unit;
+                    }
                 }
             }
 
@@ -173,10 +173,13 @@ namespace Torravo.Client.Common.Util
                 return null;
             }
 
-            // Reads without the lock while AddPrice may be writing.
-            if (_dictList.ContainsKey(symbol))
+            // Reads under the lock, as AddPrice may be writing.
+            lock (_lock)
             {
-                return _dictList[symbol].Instance;
+                if (_dictList.ContainsKey(symbol))
+                {
+                    return _dictList[symbol].Instance;
+                }
             }
 
             return null;
@@ -187,8 +190,10 @@ namespace Torravo.Client.Common.Util
         /// </summary>
         public void ClearPrice()
         {
-            // Clears without the lock.
-            _dictList.Clear();
+            lock (_lock)
+            {
+                _dictList.Clear();
+            }
         }
 
         /// <summary>
@@ -196,14 +201,17 @@ namespace Torravo.Client.Common.Util
         /// </summary>
         public List<PriceUnit> GetList(string symbol)
         {
-            // A null symbol throws here, unlike in GetPrice. The list returned is the live history
-            // list, not a copy.
-            if (!_dictList.ContainsKey(symbol))
+            // A null symbol throws here, unlike in GetPrice. The list returned is a copy of the
+            // history taken under the lock, so a new quote cannot change it while it is read.
+            lock (_lock)
             {
-                return null;
-            }
+                if (!_dictList.ContainsKey(symbol))
+                {
+                    return null;
+                }
 
-            return _dictList[symbol].ListPrice;
+                return new List<PriceUnit>(_dictList[symbol].ListPrice);
+            }
         }
 
         /// <summary>

@@ -388,12 +388,12 @@ namespace Torravo.Client.Common.Util
             }
 
             List<Model.OrderBookObject> listOrders = OrderBooks.Instance().GetList(OrderBooks.SearchType.LimitOrder);
-            // With no limit orders in the book the check passes without comparing against the held
-            // quantity.
+            // With no limit orders in the book nothing is queued, and the held quantity alone is
+            // compared below.
             if (listOrders == null || listOrders.Count == 0)
             {
-                logger.Info("CheckCloseLimitQty: passed");
-                return true;
+                logger.Info("CheckCloseLimitQty: no limit orders");
+                listOrders = new List<Model.OrderBookObject>();
             }
 
             int holdQty = 0;
@@ -588,7 +588,7 @@ namespace Torravo.Client.Common.Util
                     for(int i=0; i<cachePosition.Count; i++)
                     {
                         // ClosePosition reduces order.Qty in place. The order leaves the cache
-                        // once it has matched at least one group.
+                        // once its whole quantity is applied; a remainder waits for the next try.
                         if (ClosePosition(cachePosition[i]))
                         {
                             cachePosition.RemoveAt(i);
@@ -669,7 +669,7 @@ namespace Torravo.Client.Common.Util
                 }
             }
 
-            return flag;
+            return flag && order.Qty == 0;
         }
     }
 }
