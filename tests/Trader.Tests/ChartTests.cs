@@ -74,6 +74,32 @@ namespace Trader.Tests
         }
 
         [Fact]
+        public void NoDataZerosAndLowValuesStillDraw()
+        {
+            Assert.NotNull(new BarChart().GetBitmap());
+            Assert.NotNull(new LineChart().GetBitmap());
+            var bar = new BarChart();
+            bar.AddData("a", 0);
+            Assert.NotNull(bar.GetBitmap());
+            var line = new LineChart();
+            line.AddData("a", 0);
+            Assert.NotNull(line.GetBitmap());
+            line.AddData("b", -15);
+            Assert.NotNull(line.GetBitmap());
+            var groups = new MBarChart();
+            groups.AddLevel("a", "#00A0E9");
+            var g = new MBarChart.GroupData { Name = "a" };
+            g.AddValue(0);
+            groups.AddData(g);
+            Assert.NotNull(groups.GetBitmap());
+            var radar = new RadarChart();
+            radar.AddData("a", 0);
+            radar.AddData("b", 0);
+            radar.AddData("c", 0);
+            Assert.NotNull(radar.GetBitmap());
+        }
+
+        [Fact]
         public void OneBarEndsAtItsValue()
         {
             // The scale starts at Padding / 2 + 80 = 90 px and is 3.2 px a unit up to 100: 50 ends at 250.

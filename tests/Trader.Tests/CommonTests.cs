@@ -46,6 +46,7 @@ namespace Trader.Tests
             table.Columns.Add("名称");
             table.Columns.Add("Qty");
             table.Rows.Add("白银", "5");
+            table.Rows.Add("第一行" + Environment.NewLine + "第二行", "6");
             string file = Path.Combine(dir, "orders.csv");
             new CSVhelper().WriteCSV(table, file);
 
@@ -53,6 +54,8 @@ namespace Trader.Tests
             Assert.Equal("名称", back.Columns[0].ColumnName);
             Assert.Equal("白银", back.Rows[0][0]);
             Assert.Equal("5", back.Rows[0][1]);
+            Assert.Equal(2, back.Rows.Count);
+            Assert.Equal("第一行" + Environment.NewLine + "第二行", back.Rows[1][0]);
         }
 
         public class Setting

@@ -86,6 +86,9 @@ namespace Statistics
                 switch (Type.GetTypeCode(value.GetType()))
                 {
                     case TypeCode.Char:
+                        // Convert has no Char to Double conversion, so the character code is taken.
+                        value = (double)(char)value;
+                        break;
                     case TypeCode.Byte:
                     case TypeCode.SByte:
                     case TypeCode.UInt16:

@@ -40,6 +40,13 @@ namespace Common.Util
             {
                 while ((strline = objReader.ReadLine()) != null)
                 {
+                    // An odd count of quotes leaves a quoted value open: its line break is part of
+                    // the value, so the next line is joined on.
+                    string nextLine;
+                    while (strline.Count(c => c == '"') % 2 == 1 && (nextLine = objReader.ReadLine()) != null)
+                    {
+                        strline += Environment.NewLine + nextLine;
+                    }
                     // The split is on every comma and ignores quotes. Export writes commas inside
                     // values as full-width commas, so every ASCII comma here separates fields.
                     aryline = strline.Split(',');
@@ -171,7 +178,7 @@ namespace Common.Util
                 str = str.Replace("\"", "\"\"");
                 //如果数据中含有逗号，则用双括号将字符串引起来，如果字符串中有双引号，则该双
                 //引号必须用另一对双引号进行转义
-                if (str.IndexOf(",") >= 0 || str.IndexOf("\"") >= 0)
+                if (str.IndexOf(",") >= 0 || str.IndexOf("\"") >= 0 || str.IndexOf("\n") >= 0 || str.IndexOf("\r") >= 0)
                 {
                     str = "\"" + str + "\"";
                 }

@@ -18,6 +18,7 @@ namespace Common.Util
     {
         private static readonly ILog logger;
         private static MailSender _instance;
+        private static readonly object _instanceLock = new object();
         private readonly object _lock;
         private Thread _worker;
         private Queue<MailJob> _mailItems;
@@ -38,8 +39,11 @@ namespace Common.Util
         /// </summary>
         public static MailSender Instance()
         {
-            if (_instance == null)
-                _instance = new MailSender();
+            lock (_instanceLock)
+            {
+                if (_instance == null)
+                    _instance = new MailSender();
+            }
             return _instance;
         }
 

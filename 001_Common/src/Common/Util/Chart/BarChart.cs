@@ -90,7 +90,7 @@ namespace Common.Util.Chart
         /// </summary>
         private void ComputeAxisDimension()
         {
-            float maxValue = _chartDatas.Select(c => c.Value).Max();
+            float maxValue = _chartDatas.Select(c => c.Value).DefaultIfEmpty(0).Max();
             // A set MaxValue overrides the data maximum, so values above it draw bars past the
             // scale.
             if (_maxValue.HasValue)
@@ -120,6 +120,11 @@ namespace Common.Util.Chart
             {
                 _xAxisCount++;
             }
+            // A largest value of 0, or no data, still gets one column, so the widths below stay finite.
+            if (_xAxisCount == 0)
+            {
+                _xAxisCount = 1;
+            }
             //计算横轴，得到命名文本占据的宽度
             Size sizeMaxValue = TextRenderer.MeasureText(maxLenText, _fontYH9);
             // The name column is sized to the longest name in pixels, plus 10 pixels of slack.
@@ -129,8 +134,7 @@ namespace Common.Util.Chart
             // Pixels per unit of value across the whole axis; a 300 pixel axis with 5 columns of
             // 10 gives 6 pixels per unit.
             _barWidthPerVal = axisWidth / (_xAxisCount * _stepValue);
-            // Each column loses a 3 pixel gap. If the largest value is 0, _xAxisCount is 0 and
-            // both divisions are by zero.
+            // Each column loses a 3 pixel gap.
             _colWidth = (axisWidth - (_xAxisCount * 3)) / _xAxisCount;
         }
 
@@ -198,7 +202,11 @@ namespace Common.Util.Chart
             #endregion
             #region Y轴
             #region 背景
-            g.FillRectangles(SolidBrush_GroundColor, _yAxisRects.ToArray());
+            // GDI+ refuses an empty list of rectangles, as there is with no data.
+            if (_yAxisRects.Count > 0)
+            {
+                g.FillRectangles(SolidBrush_GroundColor, _yAxisRects.ToArray());
+            }
             #endregion
             #region 命名
             for (int i = 0; i < _chartDatas.Count; i++)
@@ -211,7 +219,11 @@ namespace Common.Util.Chart
             #endregion
             #endregion
             #region 柱状图
-            g.FillRectangles(SolidBrush_YAxis, _barRects.ToArray());//柱状图背景框
+            // GDI+ refuses an empty list of rectangles, as there is with no data.
+            if (_barRects.Count > 0)
+            {
+                g.FillRectangles(SolidBrush_YAxis, _barRects.ToArray());//柱状图背景框
+            }
 
             #endregion
             #region 底部标题

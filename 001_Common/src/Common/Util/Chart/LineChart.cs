@@ -62,15 +62,19 @@ namespace Common.Util.Chart
         /// </summary>
         private void ComputeAxisDimension()
         {
-            // The Y scale is fixed at 10 units per row, so an empty data list makes Max throw here
-            // before any drawing starts.
-            float maxValue = _chartDatas.Select(c => c.Value).Max();
-            int maxTextLen = _chartDatas.Select(c => c.Name.Length).Max();
+            // The Y scale is fixed at 10 units per row; an empty data list counts as a maximum of 0.
+            float maxValue = _chartDatas.Select(c => c.Value).DefaultIfEmpty(0).Max();
+            int maxTextLen = _chartDatas.Select(c => c.Name.Length).DefaultIfEmpty(0).Max();
             //计算Y轴参数
             _yAxisCount = (int)(maxValue / 10);
             if (maxValue % 10 != 0)
             {
                 _yAxisCount++;
+            }
+            // A maximum of 0 or less still gets one row, so the row height below is not divided by zero.
+            if (_yAxisCount <= 0)
+            {
+                _yAxisCount = 1;
             }
             //计算X轴高度
             _xAxisHeight = (maxTextLen / 3) * ROW_HEIGHT;
@@ -156,9 +160,9 @@ namespace Common.Util.Chart
                 j = 0;
                 foreach (var rect in arr)
                 {
-                    // Values of -10 or less match no cell, so nothing is added for that item and
-                    // DrawBitmap's index into _xAxisRects no longer lines up with _chartDatas.
-                    if (objData.Value > rect.Column && objData.Value <= rect.ColumnEnd)
+                    // The bottom cell also takes values of -10 or less, so every item gets exactly
+                    // one point and DrawBitmap's index into _xAxisRects lines up with _chartDatas.
+                    if (objData.Value > rect.Column && objData.Value <= rect.ColumnEnd || j == arr.Count - 1)
                     {
                         _xAxisRects.Add(rect.Bounds);
                         break;
@@ -196,8 +200,16 @@ namespace Common.Util.Chart
                     chartRects.Add(chartRect.Bounds);
                 }
             }
-            g.FillRectangles(SolidBrush_AllChart, chartRects.ToArray());//绘制单元格背景
-            g.FillRectangles(SolidBrush_AxisY, _xIndicatorRects.ToArray());//绘制X轴指示行背景
+            // GDI+ refuses an empty list of rectangles, as there is with no data.
+            if (chartRects.Count > 0)
+            {
+                g.FillRectangles(SolidBrush_AllChart, chartRects.ToArray());//绘制单元格背景
+            }
+            // GDI+ refuses an empty list of rectangles, as there is with no data.
+            if (_xIndicatorRects.Count > 0)
+            {
+                g.FillRectangles(SolidBrush_AxisY, _xIndicatorRects.ToArray());//绘制X轴指示行背景
+            }
             #endregion
             #region X轴
             for (int i = 0; i < _chartDatas.Count; i++)
@@ -223,7 +235,11 @@ namespace Common.Util.Chart
             #endregion
             #region 坐标轴
             List<PointF> points = new List<PointF>();
-            g.FillRectangles(SolidBrush_AxisY, _xAxisRects.ToArray());//绘制数据点单元格背景
+            // GDI+ refuses an empty list of rectangles, as there is with no data.
+            if (_xAxisRects.Count > 0)
+            {
+                g.FillRectangles(SolidBrush_AxisY, _xAxisRects.ToArray());//绘制数据点单元格背景
+            }
             for (int i = 0; i < _chartDatas.Count; i++)
             {
                 RectangleF rect = _xAxisRects[i];

@@ -217,9 +217,9 @@ namespace Common.Util.Chart
             // Rounds the maximum up to the next multiple of 10, using paddingY (10) as the step: a
             // maximum of 47 gives 50, and 40 stays 40.
             _axisMaxValue = (int)(maxValue / 10) * paddingY;
-            // If all values are 0 or there is no data, the axis maximum stays 0 and _axisRadio
-            // becomes infinite.
-            if (maxValue % 10 > 0)
+            // If all values are 0 or there is no data, the axis still spans one step of 10, so
+            // _axisRadio stays finite.
+            if (maxValue % 10 > 0 || _axisMaxValue <= 0)
             {
                 _axisMaxValue += paddingY;
             }

@@ -226,15 +226,20 @@ namespace Common.Util.Chart
 
             // CalcData depends on dataSource only, but DrawChart needs both PIE_DRAW sizes and the
             // percent lists, so this order must hold.
-            CalcDrawArea();
-            CalcData();
-            DrawChart(g);
+            try
+            {
+                CalcDrawArea();
+                CalcData();
+                DrawChart(g);
+            }
+            finally
+            {
+                //清空数据
+                piePercentList.Clear();
+                percentList.Clear();
 
-            //清空数据
-            piePercentList.Clear();
-            percentList.Clear();
-
-            g.Dispose();
+                g.Dispose();
+            }
         }
 
         /// <summary>

@@ -138,8 +138,13 @@ namespace Common.Util.Chart
             {
                 ff = _refData.Select(c => c.Value).Max();
             }
-            // With no reference data ff stays 0, so all-negative item values would make _max 0.
+            // With no reference data ff stays 0; a largest value of 0 or less scales as 1, so
+            // _scale and the factors stay finite.
             this._max = Math.Max(this._max, ff);
+            if (this._max <= 0)
+            {
+                this._max = 1;
+            }
             //取得项目名称的最大值
             string max = _data.Select(c => c.Name).Max();
             //计算带xy坐标的图片的宽高 通过内切圆计算的方式
@@ -150,7 +155,7 @@ namespace Common.Util.Chart
             // ring scale and the value polygon both use this radius.
             _height = (int)((_height * 0.7f - BOTTOM_HEIGHT - Padding) / 2);
             _maxRadius = Math.Min((this.Height - Padding - BOTTOM_HEIGHT) / 2 - Padding, (this.Width - Padding - Padding) / 2 - Padding);
-            // Converts a value to pixels; with _max at 0 this becomes infinite or NaN.
+            // Converts a value to pixels.
             _scale = _height / _max;
             // Integer division: radius 110 gives 22px per ring, so the five rings end at 22, 44,
             // 66, 88 and 110.

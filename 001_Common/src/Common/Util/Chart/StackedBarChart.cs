@@ -138,12 +138,11 @@ namespace Common.Util.Chart
             int largerWidth = 0;
             foreach (ChartArrayData cd in _data)
             {
-                // Picks the name with the most characters, not the widest in pixels, so a shorter
-                // name in wider glyphs can still overflow the name column.
-                if (cd.Name.Length > largerWidth)
+                // Picks the name widest in pixels, so a shorter name in wider glyphs still fits.
+                if (TextRenderer.MeasureText(cd.Name, _fontArial10).Width > largerWidth)
                 {
                     max = cd.Name;
-                    largerWidth = max.Length;
+                    largerWidth = TextRenderer.MeasureText(max, _fontArial10).Width;
                 }
             }
             _portion = 10;
