@@ -68,7 +68,7 @@ namespace Trader.Tests
                 Assert.Equal(48.25f, SubPriceResultObject.Parse(quote).Sell);
                 Assert.Equal(13.75f, CalcFeeResultObject.Parse(fee).TotalFee);
                 Assert.Contains("|3|12.5|", new OrderObject { StockSymbol = "AG", CounterParty = "PME", LimitedPrice = 12.5f }.ToString());
-                Assert.Contains("|3|500.25|", new MoneyVoucherObject { CashAmount = 500.25f }.ToString());
+                Assert.Contains("|3|123456.78|", new MoneyVoucherObject { CashAmount = 123456.78 }.ToString());
             }
             finally
             {

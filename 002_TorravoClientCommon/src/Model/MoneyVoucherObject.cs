@@ -12,7 +12,8 @@ namespace Torravo.Client.Common.Model
         public string AccountId { get; set; }
         public string AccountPassword { get; set; }
 
-        public float CashAmount { get; set; }
+        /// <summary>A double, so an amount in cents up to the 10 million limit keeps every digit.</summary>
+        public double CashAmount { get; set; }
 
         public MoneyVoucherObject.MoneyInOut InOut { get; set; }
 

@@ -152,11 +152,13 @@ namespace Torravo.Client.Trader.UserControls
         {
             if (!string.IsNullOrEmpty(txtValue.Text))
             {
-                // Only the last character is checked, because typing normally appends one
-                // character at a time.
+                // The last character is checked, because typing normally appends one character
+                // at a time; a text that is no number, such as a second '.' or a character put in
+                // the middle, also loses its last character until it reads as a number again.
                 int i = txtValue.Text[txtValue.Text.Length - 1];
+                float parsed;
                 // 48 to 57 are the digits '0' to '9' and 46 is '.'.
-                if (!(i >= 48 && i <= 57 || i == 46))
+                if (!(i >= 48 && i <= 57 || i == 46) || !float.TryParse(txtValue.Text, out parsed))
                 {
                     txtValue.Text = txtValue.Text.Remove(txtValue.Text.Length - 1);
                     // Moves the caret back to the end after the rejected character is removed.

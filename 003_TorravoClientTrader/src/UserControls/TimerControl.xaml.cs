@@ -223,9 +223,9 @@ namespace Torravo.Client.Trader.UserControls {
         /// 默认数量改变事件
         /// </summary>
         private void NumChange(TextBox tb, string operate, int MinNum, int MaxNum) {
-            // Assumes the box holds digits. CheckNum and CheckRange leave an empty box empty, and
-            // Convert.ToInt32 then throws here.
-            int num = Convert.ToInt32(tb.Text);
+            // Assumes the box holds digits. CheckNum and CheckRange leave an empty box empty, which
+            // counts as 0 here.
+            int num = Convert.ToInt32(tb.Text == string.Empty ? "0" : tb.Text);
             string result = string.Empty;
             if (operate == plus) {
                 // Wraps at the edges: with a 0..59 range, 59 goes up to 0 and 0 goes down to 59.

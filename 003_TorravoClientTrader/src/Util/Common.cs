@@ -117,9 +117,9 @@ namespace Torravo.Client.Trader.Util
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string FormatToDecimal(float obj, int length)
         {
-            // Math.Round uses banker's rounding by default, so 2.5 with 0 decimals gives "2", not
-            // "3". A length outside 0 to 15 throws.
-            double valueDouble = Math.Round(obj, length);
+            // Rounds half away from zero, as 四舍五入 says, so 2.5 with 0 decimals gives "3". A
+            // length outside 0 to 15 throws.
+            double valueDouble = Math.Round(obj, length, MidpointRounding.AwayFromZero);
             return valueDouble.ToString();
         }
 

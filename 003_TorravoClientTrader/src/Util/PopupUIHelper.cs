@@ -83,7 +83,11 @@ namespace Torravo.Client.Trader.Util
                 return;
             }
             
-            msgQueue.Enqueue(msg);
+            // The queue is shared with the display thread, so it is only touched under its lock.
+            lock (msgQueue)
+            {
+                msgQueue.Enqueue(msg);
+            }
         }
 
         /// <summary>
@@ -96,13 +100,20 @@ namespace Torravo.Client.Trader.Util
                 // Poll once a second. Each shown message then holds for three more seconds, so
                 // messages appear at most about one every four seconds.
                 Thread.Sleep(1000);
-                if (msgQueue.Count > 0)
+                String msg = null;
+                lock (msgQueue)
+                {
+                    if (msgQueue.Count > 0)
+                    {
+                        msg = msgQueue.Dequeue();
+                    }
+                }
+                if (msg != null)
                 {
                     // Label is a WPF control and may only be touched on its dispatcher thread.
                     // Invoke blocks this thread until the update has run.
                     label.Dispatcher.Invoke((Action)delegate()
                     {
-                        String msg = msgQueue.Dequeue();
                         // Pad and cut to a fixed 80 characters: six leading spaces, the text, then
                         // filler. A 10-character message becomes 6 + 10 + 64 spaces. Anything past
                         // 74 characters is dropped.

@@ -40,7 +40,7 @@ namespace Torravo.Client.Trader.Views.Cash
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            float num;
+            double num;
             string text;
             MoneyVoucherObject.MoneyInOut moneyInOut = MoneyVoucherObject.MoneyInOut.CashIn;
             // The checks run in order and only the first failing one is shown; nothing is sent
@@ -53,7 +53,7 @@ namespace Torravo.Client.Trader.Views.Cash
             {
                 MessageBox.Show("请输入金额");
             }
-            else if (!float.TryParse(this.txtAmount.Text, out num) || num <= 0f)
+            else if (!double.TryParse(this.txtAmount.Text, out num) || num <= 0f)
             {
                 MessageBox.Show("请输入正确的金额");
             }

@@ -181,7 +181,7 @@ namespace Torravo.Client.Trader.Views.Home
         /// <summary>
         /// Returns true only when both texts parse as dates, start is not after end, and the gap is
         /// at most 31 whole days. Empty text returns false with no message. Text that cannot be
-        /// parsed in the current culture makes Convert.ToDateTime throw.
+        /// parsed in the current culture returns false with a warning.
         /// </summary>
         private bool DateCompare(string a, string b)
         {
@@ -190,8 +190,13 @@ namespace Torravo.Client.Trader.Views.Home
                 return false;
             }
 
-            DateTime ddateStart = Convert.ToDateTime(a);
-            DateTime ddateEnd = Convert.ToDateTime(b);
+            DateTime ddateStart;
+            DateTime ddateEnd;
+            if (!DateTime.TryParse(a, out ddateStart) || !DateTime.TryParse(b, out ddateEnd))
+            {
+                MessageBox.Show("请输入正确的日期", "提示信息");
+                return false;
+            }
 
             if (ddateStart > ddateEnd)
             {
@@ -266,6 +271,13 @@ namespace Torravo.Client.Trader.Views.Home
                 expireEnd = this.txtExpireDateEnd.Text;
             }
             ITSService.Instance().QueryAnnouncement(AppInfo.Instance().CounterParty, publishStart, publishEnd, expireStart, expireEnd);
+        }
+
+        /// <summary>Once closed, the window no longer takes the shared service's results.</summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            ITSService.Instance().OnAnnouncementResult -= new ITSService.AnnouncementResult(OnQueryAnnouncementResult);
         }
     }
 }

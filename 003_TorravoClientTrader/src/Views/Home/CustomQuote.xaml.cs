@@ -52,9 +52,13 @@ namespace Torravo.Client.Trader.Views.Home
                     List<SubPriceResultObjectVO> iList = new List<SubPriceResultObjectVO>();
                     foreach (var item in ll)
                     {
-                        // Find returns null for a saved symbol no longer in the list, so a null
-                        // entry can reach the chosen list; saving skips null entries.
-                        iList.Add(SubPriceList.Find(obj => obj.StockSymbol == item));
+                        // Find returns null for a saved symbol no longer in the list; it is left
+                        // out, so no blank row can count as a chosen instrument.
+                        SubPriceResultObjectVO found = SubPriceList.Find(obj => obj.StockSymbol == item);
+                        if (found != null)
+                        {
+                            iList.Add(found);
+                        }
                     }
 
                     if (iList.Count > 0)

@@ -293,8 +293,8 @@ namespace Torravo.Client.Trader.Views.Home
             }
 
             // Either connection can complete this check, so it runs when whichever service
-            // connects second reports in.
-            if (_itsConnected && _ddsConnected)
+            // connects second reports in, once until a connection is lost again.
+            if (_itsConnected && _ddsConnected && !_servicesRecovered)
             {
                 _log.Info("ITS&DDS Recovered");
                 _servicesRecovered = true;
@@ -414,13 +414,13 @@ namespace Torravo.Client.Trader.Views.Home
             if (_isReady)
             {
                 // This is a string comparison. An equal or later time such as "10:05:01" against
-                // "10:05:00" is shown; an earlier one is skipped, but lastUpdateTime still takes
-                // its value.
+                // "10:05:00" is shown and kept in lastUpdateTime; an earlier one is skipped, so
+                // the stored time never moves back.
                 if (orderBookError.UpdateTime.CompareTo(lastUpdateTime) >= 0)
                 {
                     this.Dispatcher.Invoke(new Action(() => ShowOrderBookError(orderBookError)));
+                    lastUpdateTime = orderBookError.UpdateTime;
                 }
-                lastUpdateTime = orderBookError.UpdateTime;
             }
         }
 
@@ -570,6 +570,7 @@ namespace Torravo.Client.Trader.Views.Home
 					// These flags and the heartbeat stop reset per-session state before the
 					// reconnect, so stale state is not used when the new session starts.
 					_ddsConnected = false;
+					_servicesRecovered = false;
 					UnSubAllPrice();
 					ReconnectHelper.Instance().ReconnectDDS();
 				}
@@ -580,6 +581,7 @@ namespace Torravo.Client.Trader.Views.Home
 					_log.Info("LostConnection: Reconnecting ITS server");
 					_isReady = false;
 					_itsConnected = false;
+					_servicesRecovered = false;
 					ITSService.Instance().StopHeartbeat();
 					ReconnectHelper.Instance().ReconnectITS();
 				}
@@ -1307,7 +1309,13 @@ namespace Torravo.Client.Trader.Views.Home
                 });
                 if (num < 0)
                 {
-                    this.allproductList.Add(_product);
+                    // The list is bound to the product combo boxes, so it grows on the UI thread
+                    // and their views are refreshed to show the new item.
+                    this.Dispatcher.Invoke(new Action(delegate {
+                        this.allproductList.Add(_product);
+                        this.jc_Products.Items.Refresh();
+                        this.pc_Products.Items.Refresh();
+                    }), new object[0]);
                 }
                 this.RefreshProductLists();
                 SubPriceResultObjectVO subPriceResultObjectVO = new SubPriceResultObjectVO();
@@ -1573,10 +1581,10 @@ namespace Torravo.Client.Trader.Views.Home
         private void SelectCustomQuote(SubPriceResultObjectVO quote)
         {
             List<string> customPrice = AppInfo.Instance().AppConfig.CustomPrice;
-            // The panel's index is assumed to match the quote's position in the configured symbol
-            // list. IndexOf returns -1 for a symbol that is not in the list, which clears the
+            // The quote's row is looked up in the panel itself, whose order follows the arrival of
+            // the first quotes, not the configured list. -1 for a symbol not shown clears the
             // selection.
-            this.CustomControl.SelectedIndex = customPrice.IndexOf(quote.StockSymbol);
+            this.CustomControl.SelectedIndex = this._listOpenPositionSubPriceResult.ToList<SubPriceResultObjectVO>().FindIndex(i => i.StockSymbol == quote.StockSymbol);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1996,6 +2004,8 @@ namespace Torravo.Client.Trader.Views.Home
             currentPrice = 0;
             SubPriceResultObject price;
             price = PriceList.Instance().GetPrice(symbleOpen);
+            // With no price for the symbol yet there is nothing to show.
+            if (price == null) { return; }
             if (!isSell)
             {
                 buySell = EBuySell.Buy;
@@ -2076,6 +2086,8 @@ namespace Torravo.Client.Trader.Views.Home
 
             condition = PriceHelper.PriceCondition.GreaterEqual;
             SubPriceResultObject price = PriceList.Instance().GetPrice(symbleOpen);
+            // With no price for the symbol yet there is nothing to show.
+            if (price == null) { return; }
             if (!isDown)
             {
                 upDown = EUpDown.Up;
@@ -2245,9 +2257,9 @@ namespace Torravo.Client.Trader.Views.Home
 
                 int isIndex = PriceList.Instance().GetSymbolList().IndexOf(symbleClose);
                 SubPriceResultObject price = PriceList.Instance().GetPrice(symbleClose);
-                // The price is only shown when the symbol is in the current symbol list. An index
-                // of -1 skips the update.
-                if (isIndex >= 0)
+                // The price is only shown when the symbol is in the current symbol list and has a
+                // quote. An index of -1 skips the update.
+                if (isIndex >= 0 && price != null)
                 {
                     float marketPrice = price.Buy;
                     var priceColor = price.BuyColor;
@@ -3734,12 +3746,12 @@ namespace Torravo.Client.Trader.Views.Home
                 throw new Exception("Cannot get HwndTarget instance.");
             }
 
-            Matrix matrix = m_HwndSource.CompositionTarget.TransformFromDevice;
+            Matrix matrix = m_HwndSource.CompositionTarget.TransformToDevice;
             MonitorApi.Rect ncArea = monitorInfo.rcWork;
-            // The work-area size in device pixels is passed through TransformFromDevice before
-            // being stored. At 150% scaling, a 1920 x 1040 work area becomes 1280 x 693.33, and
-            // the int cast truncates that to 693.
-            Point dpiIndependentSize = matrix.Transform(new Point((double)(ncArea.Right - ncArea.Left), (double)(ncArea.Bottom - ncArea.Top)));
+            // The structure takes device pixels: the work-area size already is, so it is stored as
+            // it is, while MinWidth and MinHeight are device-independent and go through
+            // TransformToDevice. At 150% scaling a 1920 x 1040 work area stays 1920 x 1040.
+            Point dpiIndependentSize = new Point((double)(ncArea.Right - ncArea.Left), (double)(ncArea.Bottom - ncArea.Top));
             Point dpiIndependentMinSize = matrix.Transform(new Point(MinWidth, MinHeight));
 
             minMaxInfo.ptMaxSize.x = (int)dpiIndependentSize.X;

@@ -100,8 +100,9 @@ namespace Torravo.Client.Trader.Views.Home
         /// <param name="e"></param>
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            // A new progress window is created on every search. It is closed by ProgressBarClose
-            // or by the close button.
+            // A new progress window is created on every search, and an earlier one still open is
+            // closed first. It is closed by ProgressBarClose or by the close button.
+            if (this.progressBarUI != null) { progressBarUI.Close(); }
             progressBarUI = new ProgressBarUI();//隐藏的加载框
             progressBarUI.Show();
 
@@ -110,6 +111,7 @@ namespace Torravo.Client.Trader.Views.Home
             string searchEnd = EndTime.Text;//结束时间
 
             btnSearch.IsEnabled = false;//失活
+            int started = this.downLoading;
 
             // All threads share this one parameter object. They only read from it.
             SearchParam searchParam = new SearchParam();
@@ -163,6 +165,9 @@ namespace Torravo.Client.Trader.Views.Home
                 this.downLoading++;
             }
 
+            // With no report ticked no query runs, so nothing else would close the progress window.
+            if (this.downLoading == started) { progressBarUI.Close(); }
+
             // The button is enabled again as soon as the threads start, not when they finish.
             btnSearch.IsEnabled = true;//激活
         }
@@ -199,9 +204,10 @@ namespace Torravo.Client.Trader.Views.Home
             {
                 this.ProgressBarClose();
             }
-            // If the result is null or empty, the method returns without touching the list or the
-            // grid. Results from an earlier search stay visible and are still exported.
-            if (balanceObject == null || balanceObject.ClientBalance.Count == 0) { return; }
+            // If the result is null or empty, the list is dropped, as an unticked kind's is, and the
+            // method returns without touching the grid. Results from an earlier search stay
+            // visible but are not exported under the new dates.
+            if (balanceObject == null || balanceObject.ClientBalance.Count == 0) { this.reportBalances = null; return; }
 
 
             int cBalance = 1;
@@ -270,7 +276,7 @@ namespace Torravo.Client.Trader.Views.Home
             {
                 this.ProgressBarClose();
             }
-            if (cashFlowObject == null || cashFlowObject.CashFlowQuery.Count == 0) { return; }
+            if (cashFlowObject == null || cashFlowObject.CashFlowQuery.Count == 0) { this.reportCashFlows = null; return; }
 
 
             int cCashFlow = 1;
@@ -350,7 +356,7 @@ namespace Torravo.Client.Trader.Views.Home
             string searchStart = paramType.SearchStart;
             string searchEnd = paramType.SearchEnd;
             // The open-position totals are kept as float: quantity, floating P/L and interest.
-            float[] amountArray = new float[3];//记录资金余额的合计
+            double[] amountArray = new double[3];//记录资金余额的合计
             OpenPositionListReportObject openPositionObject = null;
             try
             {
@@ -361,7 +367,7 @@ namespace Torravo.Client.Trader.Views.Home
             {
                 this.ProgressBarClose();
             }
-            if (openPositionObject == null || openPositionObject.OpenPositionQuery.Count == 0) { return; }
+            if (openPositionObject == null || openPositionObject.OpenPositionQuery.Count == 0) { this.reportOpenPositions = null; return; }
 
 
             int cOpenPosition = 1;
@@ -433,7 +439,7 @@ namespace Torravo.Client.Trader.Views.Home
             string username = paramType.Username;
             string searchStart = paramType.SearchStart;
             string searchEnd = paramType.SearchEnd;
-            float[] amountArray = new float[3];//记录资金余额的合计
+            double[] amountArray = new double[3];//记录资金余额的合计
             ClosePositionListReportObject closePositionObject = null;
             try
             {
@@ -444,7 +450,7 @@ namespace Torravo.Client.Trader.Views.Home
             {
                 this.ProgressBarClose();
             }
-            if (closePositionObject == null || closePositionObject.ClosePositionQuery.Count == 0) { return; }
+            if (closePositionObject == null || closePositionObject.ClosePositionQuery.Count == 0) { this.reportClosePositions = null; return; }
 
             int cClosePosition = 1;
             this.reportClosePositions = new List<ReportClosePositionVO>();
@@ -531,7 +537,7 @@ namespace Torravo.Client.Trader.Views.Home
             {
                 this.ProgressBarClose();
             }
-            if (limitOrderObject == null || limitOrderObject.LimitOrderQuery.Count == 0) { return; }
+            if (limitOrderObject == null || limitOrderObject.LimitOrderQuery.Count == 0) { this.reportLimitOrders = null; return; }
 
 
             int cLimitOrder = 1;
@@ -631,11 +637,10 @@ namespace Torravo.Client.Trader.Views.Home
         /// </summary>
         private void ProgressBarClose()
         {
-            // Counts the queries that have finished. It is called from each search's finally
-            // block, so failed queries count too. The progress window closes only when this count
-            // equals the number of queries started.
-            waitBox++;
-            if (waitBox == downLoading && progressBarUI != null)
+            // Counts the queries that have finished, atomically, as they finish on their own
+            // threads. It is called from each search's finally block, so failed queries count too.
+            // The progress window closes only when this count equals the number of queries started.
+            if (Interlocked.Increment(ref waitBox) == downLoading && progressBarUI != null)
             {
                 Dispatcher.Invoke(new Action(() => { progressBarUI.Close(); }));
             }
@@ -880,7 +885,12 @@ namespace Torravo.Client.Trader.Views.Home
                     // row 3 stays blank, and the first report title starts on row 4.
                     flag = 4;
                     try { SaveExecl(sfdi.FileName); }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        // A file that cannot be written, such as one open elsewhere, is reported.
+                        log.Error("SaveExecl: " + ex);
+                        MessageBox.Show("导出失败：" + ex.Message, "提示信息");
+                    }
                 }
 
             }

@@ -73,7 +73,8 @@ namespace Torravo.Client.Trader.Views.Home
         {
             // The price feed calls back through this single slot, so opening this dialog replaces
             // whatever handler was registered there before; the callback may arrive off the UI
-            // thread, which is why OnSubPriceResult1 marshals through the Dispatcher.
+            // thread, which is why OnSubPriceResult1 marshals through the Dispatcher. OnClosed
+            // takes it off again.
             DDSService.Instance().OnSubPriceResult1 = OnSubPriceResult1;
 
             OrderBookObject others2 = OrderBook.RawOrder;
@@ -359,5 +360,12 @@ namespace Torravo.Client.Trader.Views.Home
         }
 
         #endregion
+
+        /// <summary>Once closed, the dialog no longer takes the price feed's ticks.</summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            DDSService.Instance().OnSubPriceResult1 -= OnSubPriceResult1;
+        }
     }
 }

@@ -291,6 +291,12 @@ namespace Torravo.Client.Trader.Views.Home
                     }
                     addAccount.Add(accountConfig);
                 }
+                // With no type ticked there is nothing to save, and the alert being edited stays.
+                if (addAccount.Count == 0)
+                {
+                    MessageBox.Show("请选择预警类型！");
+                    return;
+                }
                 // New account alerts are added together only after every item passes its checks,
                 // so a refusal never leaves part of a save behind; the old entry goes with them.
                 AlertManage.Instance().RemoveAccountConfig(SeqId);
@@ -358,7 +364,7 @@ namespace Torravo.Client.Trader.Views.Home
                 // The cast needs IsChecked to be non-null, which holds while these boxes are not
                 // three-state.
                 vo.MaxCheck = (bool)cb_RiskBig.IsChecked ? 1 : 0;
-                // An unticked limit is stored as "0" so that Convert.ToInt64 in Ok_Click always
+                // An unticked limit is stored as "0" so that Convert.ToSingle in Ok_Click always
                 // receives a number.
                 vo.MaxValue = (vo.MaxCheck == 1) ? _RiskBigValue.Number : "0";
                 vo.MinCheck = (bool)cb_RiskSmall.IsChecked ? 1 : 0;

@@ -138,7 +138,8 @@ namespace Torravo.Client.Trader.Views.User {
 
             // 当前默认选择
             if (this._iDefaultServer == -1) {
-                this._iDefaultServer = oConfig.ServerList.FindIndex(0, oConfig.ServerList.Count, (net) => net.Code == oConfig.CurServer);
+                // A saved server that is empty or matches no code, as on a first run, picks the first.
+                this._iDefaultServer = Math.Max(0, oConfig.ServerList.FindIndex(0, oConfig.ServerList.Count, (net) => net.Code == oConfig.CurServer));
             }
 
             // Sets the current server even before the user picks one, so a server is always chosen
