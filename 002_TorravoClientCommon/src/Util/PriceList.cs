@@ -153,10 +153,7 @@ namespace Torravo.Client.Common.Util
                     }
 
                     // A new entry becomes visible to readers only here, once it is fully filled.
-                    lock (_lock)
-                    {
-                        _dictList[oPrice.StockSymbol] = unit;
-                    }
+                    _dictList[oPrice.StockSymbol] = unit;
                 }
             }
 

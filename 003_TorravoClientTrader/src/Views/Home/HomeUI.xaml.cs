@@ -1580,7 +1580,6 @@ namespace Torravo.Client.Trader.Views.Home
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SelectCustomQuote(SubPriceResultObjectVO quote)
         {
-            List<string> customPrice = AppInfo.Instance().AppConfig.CustomPrice;
             // The quote's row is looked up in the panel itself, whose order follows the arrival of
             // the first quotes, not the configured list. -1 for a symbol not shown clears the
             // selection.

@@ -202,11 +202,7 @@ namespace Common.Util.Chart
             #endregion
             #region Y轴
             #region 背景
-            // GDI+ refuses an empty list of rectangles, as there is with no data.
-            if (_yAxisRects.Count > 0)
-            {
-                g.FillRectangles(SolidBrush_GroundColor, _yAxisRects.ToArray());
-            }
+            FillRectangles(g, SolidBrush_GroundColor, _yAxisRects);
             #endregion
             #region 命名
             for (int i = 0; i < _chartDatas.Count; i++)
@@ -219,11 +215,7 @@ namespace Common.Util.Chart
             #endregion
             #endregion
             #region 柱状图
-            // GDI+ refuses an empty list of rectangles, as there is with no data.
-            if (_barRects.Count > 0)
-            {
-                g.FillRectangles(SolidBrush_YAxis, _barRects.ToArray());//柱状图背景框
-            }
+            FillRectangles(g, SolidBrush_YAxis, _barRects);//柱状图背景框
 
             #endregion
             #region 底部标题

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 
 namespace Common.Util.Chart
@@ -46,6 +47,18 @@ namespace Common.Util.Chart
             Graphics g = Graphics.FromImage(_bitmap);
             g.Clear(BackgroundColor);
             return g;
+        }
+
+        /// <summary>
+        /// Fills the rectangles, if there are any: GDI+ refuses an empty list, as a chart with no
+        /// data has.
+        /// </summary>
+        protected static void FillRectangles(Graphics g, Brush brush, List<RectangleF> rects)
+        {
+            if (rects.Count > 0)
+            {
+                g.FillRectangles(brush, rects.ToArray());
+            }
         }
 
         /// <summary>Draws the chart with its current data and returns the new bitmap.</summary>

@@ -200,16 +200,8 @@ namespace Common.Util.Chart
                     chartRects.Add(chartRect.Bounds);
                 }
             }
-            // GDI+ refuses an empty list of rectangles, as there is with no data.
-            if (chartRects.Count > 0)
-            {
-                g.FillRectangles(SolidBrush_AllChart, chartRects.ToArray());//绘制单元格背景
-            }
-            // GDI+ refuses an empty list of rectangles, as there is with no data.
-            if (_xIndicatorRects.Count > 0)
-            {
-                g.FillRectangles(SolidBrush_AxisY, _xIndicatorRects.ToArray());//绘制X轴指示行背景
-            }
+            FillRectangles(g, SolidBrush_AllChart, chartRects);//绘制单元格背景
+            FillRectangles(g, SolidBrush_AxisY, _xIndicatorRects);//绘制X轴指示行背景
             #endregion
             #region X轴
             for (int i = 0; i < _chartDatas.Count; i++)
@@ -235,11 +227,7 @@ namespace Common.Util.Chart
             #endregion
             #region 坐标轴
             List<PointF> points = new List<PointF>();
-            // GDI+ refuses an empty list of rectangles, as there is with no data.
-            if (_xAxisRects.Count > 0)
-            {
-                g.FillRectangles(SolidBrush_AxisY, _xAxisRects.ToArray());//绘制数据点单元格背景
-            }
+            FillRectangles(g, SolidBrush_AxisY, _xAxisRects);//绘制数据点单元格背景
             for (int i = 0; i < _chartDatas.Count; i++)
             {
                 RectangleF rect = _xAxisRects[i];

@@ -139,10 +139,11 @@ namespace Common.Util.Chart
             foreach (ChartArrayData cd in _data)
             {
                 // Picks the name widest in pixels, so a shorter name in wider glyphs still fits.
-                if (TextRenderer.MeasureText(cd.Name, _fontArial10).Width > largerWidth)
+                int width = TextRenderer.MeasureText(cd.Name, _fontArial10).Width;
+                if (width > largerWidth)
                 {
                     max = cd.Name;
-                    largerWidth = TextRenderer.MeasureText(max, _fontArial10).Width;
+                    largerWidth = width;
                 }
             }
             _portion = 10;
