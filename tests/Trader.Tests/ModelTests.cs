@@ -175,12 +175,17 @@ namespace Trader.Tests
             HoldDetail.Instance().AddOrderBook(Fill("4", EBuySell.Sell, EOpenClose.Close, 2, ""));
             Assert.Equal(3, groups.Single(g => g.InternalId == "A1").HoldQty);
 
-            // A close larger than the holdings seen so far keeps its remainder for the next holding.
+            // A close larger than the holdings seen so far applies its remainder to the next holding.
             HoldDetail.Instance().AddOrderBook(Fill("5", EBuySell.Sell, EOpenClose.Close, 7, ""));
             HoldDetail.Instance().AddOrderBook(Fill("6", EBuySell.Buy, EOpenClose.Open, 6, "Open:A3;"));
+            Assert.Equal(2, HoldDetail.Instance().GetGroupList().Single(g => g.InternalId == "A3").HoldQty);
             HoldDetail.Instance().AddOrderBook(Fill("7", EBuySell.Sell, EOpenClose.Close, 1, ""));
             Assert.Equal(0, groups.Single(g => g.InternalId == "A1").HoldQty);
             Assert.Equal(1, HoldDetail.Instance().GetGroupList().Single(g => g.InternalId == "A3").HoldQty);
+            // A tagged close that comes before its opening fill is applied to it.
+            HoldDetail.Instance().AddOrderBook(Fill("8", EBuySell.Sell, EOpenClose.Close, 2, "Close:A4;"));
+            HoldDetail.Instance().AddOrderBook(Fill("9", EBuySell.Buy, EOpenClose.Open, 3, "Open:A4;"));
+            Assert.Equal(1, HoldDetail.Instance().GetGroupList().Single(g => g.InternalId == "A4").HoldQty);
 
             var position = new AccountPositionResultObject { Symbol = "HDX", LongPosition = 3 };
             Assert.True(HoldPosition.Instance().AddPosition(position));

@@ -35,6 +35,7 @@ namespace Torravo.Client.Common.Base
         public event MessageEvent OnMessage;
 
         private readonly object _sendLock = new object();
+        private readonly object _linkLock = new object();
         private TcpClient _client;
         private NetworkStream _stream;
         private volatile bool _closed;
@@ -68,8 +69,17 @@ namespace Torravo.Client.Common.Base
                 {
                     var client = new TcpClient();
                     client.Connect(ip, port);
-                    _client = client;
-                    _stream = client.GetStream();
+                    lock (_linkLock)
+                    {
+                        // A Disconnect made while this connect was under way closes the new link.
+                        if (_closed)
+                        {
+                            client.Close();
+                            return;
+                        }
+                        _client = client;
+                        _stream = client.GetStream();
+                    }
                     break;
                 }
                 catch (SocketException ex)
@@ -131,9 +141,12 @@ namespace Torravo.Client.Common.Base
 
         public void Disconnect()
         {
-            _closed = true;
-            if (_client != null)
-                _client.Close();
+            lock (_linkLock)
+            {
+                _closed = true;
+                if (_client != null)
+                    _client.Close();
+            }
             Raise(ConnectorEvent.Disconnected, null);
         }
 

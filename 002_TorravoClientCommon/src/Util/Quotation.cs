@@ -551,6 +551,9 @@ namespace Torravo.Client.Common.Util
                 group.TranscationNumber = order.TranscationNumber;
                 group.CreateTime = order.CreationTime;
                 listHoldDetailGroup.Add(group);
+                // Closes cached before this opening fill are applied to it now.
+                cacheOrder.RemoveAll(PickOutCloseOrder);
+                cachePosition.RemoveAll(ClosePosition);
 
                 logger.DebugFormat("Open: {0},{1},{2},{3},{4},{5}", order.StockSymbol, order.OrderNumber, order.BuySell, order.Qty, order.Price, order.Tag1);
             }
@@ -560,7 +563,7 @@ namespace Torravo.Client.Common.Util
                 if (!string.IsNullOrEmpty(order.Memo) && order.Memo.IndexOf("Close:") >= 0)
                 {
                     // A tagged close may arrive before its opening fill. It stays cached and every
-                    // cached close is retried on each new tagged close.
+                    // cached close is retried on each new tagged close and opening fill.
                     cacheOrder.Add(order);
                     for (int i=0; i<cacheOrder.Count; i++)
                     {
@@ -583,12 +586,13 @@ namespace Torravo.Client.Common.Util
                 else
                 {
                     // Untagged closes are cached the same way and retried against all groups on
-                    // every new untagged close.
+                    // every new untagged close and opening fill.
                     cachePosition.Add(order);
                     for(int i=0; i<cachePosition.Count; i++)
                     {
                         // ClosePosition reduces order.Qty in place. The order leaves the cache
-                        // once its whole quantity is applied; a remainder waits for the next try.
+                        // once its whole quantity is applied; a remainder waits for the next
+                        // untagged close or opening fill.
                         if (ClosePosition(cachePosition[i]))
                         {
                             cachePosition.RemoveAt(i);

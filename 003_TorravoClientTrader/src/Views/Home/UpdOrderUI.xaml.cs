@@ -71,11 +71,11 @@ namespace Torravo.Client.Trader.Views.Home
         /// <param name="e"></param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // The price feed calls back through this single slot, so opening this dialog replaces
-            // whatever handler was registered there before; the callback may arrive off the UI
+            // The price feed calls back through this slot, so each open dialog adds its handler
+            // beside those already registered there; the callback may arrive off the UI
             // thread, which is why OnSubPriceResult1 marshals through the Dispatcher. OnClosed
             // takes it off again.
-            DDSService.Instance().OnSubPriceResult1 = OnSubPriceResult1;
+            DDSService.Instance().OnSubPriceResult1 += OnSubPriceResult1;
 
             OrderBookObject others2 = OrderBook.RawOrder;
 
